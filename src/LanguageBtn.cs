@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LanguageBtn : MonoBehaviour
+{
+    public LANGUAGE language;
+}
