@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using System;
 using LeTai.Asset.TranslucentImage;
-using DigitalRubyShared;
 using System.Runtime.CompilerServices;
 using UnityEngine.Analytics;
 using GooglePlayGames;
@@ -372,17 +371,17 @@ public class InGameManager : MonoSingleton<InGameManager>
 
             if (!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.SCORE_3000] && CurScore >= 3000)
             {
-                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_SCORE_3000_ID_PLACEHOLDER");
+                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_02");
             }
 
             else if (!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.SCORE_1500] && CurScore >= 1500)
             {
-                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_SCORE_1500_ID_PLACEHOLDER");
+                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_01");
             }
 
             else if (!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.SCORE_500] && CurScore >= 500)
             {
-                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_SCORE_500_ID_PLACEHOLDER");
+                MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_00");
             }
 
             MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.BEST_SCORE, CurScore); 
@@ -517,15 +516,15 @@ public class InGameManager : MonoSingleton<InGameManager>
         // Only one bundle achievement is checked per transition, the highest one not yet recorded.
         if(!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.BUNDLE_7X7] && _CurBundleType >= BUNDLE_TYPE.T6X6)
         {
-            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_BUNDLE_7X7_ID_PLACEHOLDER");
+            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_05");
         }
         else if(!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.BUNDLE_5X5] && _CurBundleType >= BUNDLE_TYPE.T5X5)
         {
-            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_BUNDLE_5X5_ID_PLACEHOLDER");
+            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_04");
         }
         else if (!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.BUNDLE_4X4] && _CurBundleType >= BUNDLE_TYPE.T4X4)
         {
-            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_BUNDLE_4X4_ID_PLACEHOLDER");
+            MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_03");
         }
 
         SetInitEnemySpeed(_CurBundleType);

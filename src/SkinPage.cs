@@ -270,7 +270,7 @@ public class SkinPage : MonoBehaviour
 
 				if(tempAchiveble == true && _page == PLANET_PAGE.FOOD)
 				{
-					MonoSingleton<GPGSManager>.instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_B37");
+					MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_10");
 				}
 			}
 
@@ -287,7 +287,7 @@ public class SkinPage : MonoBehaviour
 
 				if(tempAchiveble == true && _page == PLANET_PAGE.HERO)
 				{
-					MonoSingleton<GPGSManager>.instance.UnlockAchievement("YOUR_ACHIEVEMENT_ID_B38");
+					MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_11");
 				}
 			}
 		}

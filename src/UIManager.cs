@@ -740,7 +740,7 @@ public class UIManager : MonoSingleton<UIManager>
                             {
                                 if(MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[9] == false)
                                 {
-                                    MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_PLACEHOLDER");
+                                    MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_09");
                                 }
                             }
 
