@@ -269,6 +269,7 @@ namespace UnityEngine
                     DestroyNow(target);
                 }
                 Sweep();
+                SceneManagement.SceneManager.LoadPending();
             }
             finally
             {

@@ -31,6 +31,9 @@ namespace UnityEngine
 
         public static event Action OnReset;
 
+        /// <summary>Builders of the scenes SceneManager.LoadScene can load, by scene name.</summary>
+        public static Dictionary<string, Action> Scenes { get; } = new Dictionary<string, Action>();
+
         public static string PlayerPrefsFile
         {
             get
@@ -115,6 +118,7 @@ namespace UnityEngine
             Screen.Reset();
             Application.targetFrameRate = -1;
             Social.Active = null;
+            SceneManagement.SceneManager.Reset();
             QuitRequested = false;
             MakingPrefabs = false;
             Online = true;
