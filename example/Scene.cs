@@ -180,7 +180,6 @@ public static class Scene
         ui._noADsBtn = BarButton(bar, "NoADs", "NoADsBtn", ui.gameObject, "TestInAppGem", out ui._noADs);
         ui._NoAdslabel = Label("NoADsText", ui._noADsBtn.transform);
         ui._restoreBtn = BarButton(bar, "Restore", "RestoreBtn", ui.gameObject, "RestorePurchases", out ui._Restore);
-        ui._restoreBtn.gameObject.SetActive(false);
         ui._gamecenterBtn = BarButton(bar, "Gamecenter", "GamecenterBtn", gpgs.gameObject, "GameCenterLogin", out ui._Gamecenter);
         ui._gamecenterBtn.gameObject.SetActive(false);
         ui._skinNewChecker = Obj("NewMark", ui._skinBtn.transform, 40f, 40f);
