@@ -450,6 +450,7 @@ public class InGameManager : MonoSingleton<InGameManager>
 
     public void SetNextPhase()
     {
+        StopCoroutine("OnTestStartSetNextPhase");
         StartCoroutine("OnTestStartSetNextPhase");
     }
 
@@ -500,8 +501,7 @@ public class InGameManager : MonoSingleton<InGameManager>
 
     /// <summary>
     /// Spawning and the launcher stop for 2 s before the stage advances. The next-phase flag is
-    /// cleared only after that wait, so repeated calls during the wait can start the transition
-    /// again.
+    /// cleared only after that wait; a repeated call during the wait restarts this one transition.
     /// </summary>
     IEnumerator OnTestStartSetNextPhase()
     {
