@@ -36,11 +36,6 @@ namespace UnityEngine.Advertisements
             get { return true; }
         }
 
-        public static bool isInitialized
-        {
-            get { return initialized; }
-        }
-
         public static void Initialize(string gameId)
         {
             if (initialized || !Online)

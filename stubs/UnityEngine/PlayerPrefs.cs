@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine's PlayerPrefs (Unity engine): kept in the file Host.PlayerPrefsFile,
-// written through on every change (one entry a line: base64 key, type letter, base64 value), so a
-// save survives a restart of the program.
+// written through on every change (one entry a line: base64 key, tab, base64 value), so a save
+// survives a restart of the program.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -11,25 +10,25 @@ namespace UnityEngine
 {
     public static class PlayerPrefs
     {
-        static Dictionary<string, KeyValuePair<char, string>> entries;
+        static Dictionary<string, string> entries;
         static string loadedFrom;
 
-        static Dictionary<string, KeyValuePair<char, string>> Entries
+        static Dictionary<string, string> Entries
         {
             get
             {
                 string file = Host.PlayerPrefsFile;
                 if (entries == null || loadedFrom != file)
                 {
-                    entries = new Dictionary<string, KeyValuePair<char, string>>();
+                    entries = new Dictionary<string, string>();
                     loadedFrom = file;
                     if (File.Exists(file))
                     {
                         foreach (string line in File.ReadAllLines(file))
                         {
                             string[] parts = line.Split('\t');
-                            if (parts.Length == 3 && parts[1].Length == 1)
-                                entries[Decode(parts[0])] = new KeyValuePair<char, string>(parts[1][0], Decode(parts[2]));
+                            if (parts.Length == 2)
+                                entries[Decode(parts[0])] = Decode(parts[1]);
                         }
                     }
                 }
@@ -55,56 +54,24 @@ namespace UnityEngine
         static void Write()
         {
             StringBuilder text = new StringBuilder();
-            foreach (KeyValuePair<string, KeyValuePair<char, string>> entry in entries)
-                text.Append(Encode(entry.Key)).Append('\t').Append(entry.Value.Key).Append('\t').Append(Encode(entry.Value.Value)).Append('\n');
+            foreach (KeyValuePair<string, string> entry in entries)
+                text.Append(Encode(entry.Key)).Append('\t').Append(Encode(entry.Value)).Append('\n');
             string directory = Path.GetDirectoryName(Path.GetFullPath(loadedFrom));
             if (!string.IsNullOrEmpty(directory))
                 Directory.CreateDirectory(directory);
             File.WriteAllText(loadedFrom, text.ToString());
         }
 
-        static void Set(string key, char type, string value)
-        {
-            Entries[key] = new KeyValuePair<char, string>(type, value);
-            Write();
-        }
-
-        static string Get(string key, char type)
-        {
-            KeyValuePair<char, string> entry;
-            return Entries.TryGetValue(key, out entry) && entry.Key == type ? entry.Value : null;
-        }
-
-        public static void SetInt(string key, int value)
-        {
-            Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        }
-
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            string value = Get(key, 'i');
-            return value == null ? defaultValue : int.Parse(value, CultureInfo.InvariantCulture);
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            string value = Get(key, 'f');
-            return value == null ? defaultValue : float.Parse(value, CultureInfo.InvariantCulture);
-        }
-
         public static void SetString(string key, string value)
         {
-            Set(key, 's', value ?? string.Empty);
+            Entries[key] = value ?? string.Empty;
+            Write();
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
-            return Get(key, 's') ?? defaultValue;
+            string value;
+            return Entries.TryGetValue(key, out value) ? value : defaultValue;
         }
 
         public static bool HasKey(string key)
@@ -122,10 +89,6 @@ namespace UnityEngine
         {
             Entries.Clear();
             Write();
-        }
-
-        public static void Save()
-        {
         }
     }
 }

@@ -80,11 +80,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Transform GetChild(int index)
         {
             return children[index];
