@@ -93,7 +93,6 @@ public class EventDelegate
 
     public MonoBehaviour target;
     public string methodName;
-    public bool oneShot;
     [NonSerialized] Callback mCallback;
 
     public EventDelegate(Callback call)
@@ -136,15 +135,10 @@ public class EventDelegate
         return mCallback != null && mCallback.Equals(call);
     }
 
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        return Add(list, callback, false);
-    }
-
     /// <summary>
-    /// Adds the callback unless the list has it already; a one-shot call is removed after it runs.
+    /// Adds the callback unless the list has it already.
     /// </summary>
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         foreach (EventDelegate existing in list)
         {
@@ -152,7 +146,6 @@ public class EventDelegate
                 return existing;
         }
         EventDelegate added = new EventDelegate(callback);
-        added.oneShot = oneShot;
         list.Add(added);
         return added;
     }
@@ -165,11 +158,7 @@ public class EventDelegate
         if (list == null)
             return;
         foreach (EventDelegate call in list.ToArray())
-        {
             call.Execute();
-            if (call.oneShot)
-                list.Remove(call);
-        }
     }
 }
 
@@ -177,14 +166,13 @@ public class EventDelegate
 /// Base of the tweens: while enabled, each frame moves its factor from 0 to 1 over duration
 /// (unscaled seconds) and applies the value. Once: at the end it applies the final value, disables
 /// itself and runs onFinished; enabling it again without ResetToBeginning finishes at once.
-/// Loop starts over; PingPong goes back and forth forever.
+/// PingPong goes back and forth forever.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
     public enum Style
     {
         Once,
-        Loop,
         PingPong
     }
 
@@ -211,23 +199,15 @@ public abstract class UITweener : MonoBehaviour
                 return;
             }
         }
-        else if (style == Style.Loop)
+        else if (mFactor > 1f)
         {
-            if (mFactor > 1f)
-                mFactor -= Mathf.Floor(mFactor);
+            mFactor = Mathf.Clamp01(2f - mFactor);
+            mDirection = -1f;
         }
-        else
+        else if (mFactor < 0f)
         {
-            if (mFactor > 1f)
-            {
-                mFactor = Mathf.Clamp01(2f - mFactor);
-                mDirection = -1f;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = Mathf.Clamp01(-mFactor);
-                mDirection = 1f;
-            }
+            mFactor = Mathf.Clamp01(-mFactor);
+            mDirection = 1f;
         }
         OnUpdate(mFactor);
     }
@@ -305,8 +285,9 @@ public static class NGUIMath
 /// </summary>
 public class SpringPosition : MonoBehaviour
 {
+    const float Strength = 10f;
+
     public Vector3 target;
-    public float strength = 10f;
 
     Vector3 mMeasuredTarget;
     float mThreshold = -1f;
@@ -324,7 +305,7 @@ public class SpringPosition : MonoBehaviour
             mMeasuredTarget = target;
             mThreshold = Mathf.Max((target - position).magnitude * 0.01f, 0.0001f);
         }
-        position = NGUIMath.SpringLerp(position, target, strength, Time.unscaledDeltaTime);
+        position = NGUIMath.SpringLerp(position, target, Strength, Time.unscaledDeltaTime);
         if ((target - position).magnitude <= mThreshold)
         {
             transform.localPosition = target;

@@ -36,21 +36,12 @@ namespace GoogleMobileAds.Api
 
     public enum AdPosition
     {
-        Top,
-        Bottom
+        Top
     }
 
     public class AdFailedToLoadEventArgs : EventArgs
     {
         public string Message { get; set; }
-    }
-
-    static class AdNetwork
-    {
-        public static bool Online
-        {
-            get { return Application.internetReachability != NetworkReachability.NotReachable; }
-        }
     }
 
     /// <summary>
@@ -73,7 +64,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            if (AdNetwork.Online)
+            if (Application.Reachable)
             {
                 Host.Record("admob banner loaded " + position.ToString().ToLowerInvariant());
                 if (OnAdLoaded != null)
@@ -122,7 +113,7 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request)
         {
-            loaded = AdNetwork.Online;
+            loaded = Application.Reachable;
             if (loaded)
             {
                 Host.Record("admob interstitial loaded");

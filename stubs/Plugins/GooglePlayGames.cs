@@ -38,7 +38,7 @@ namespace GooglePlayGames
         {
             if (!authenticated)
             {
-                authenticated = PlayGamesPlatform.Online;
+                authenticated = Application.Reachable;
                 Host.Record(authenticated ? "gpgs signin ok" : "gpgs signin failed");
             }
             if (callback != null)
@@ -56,7 +56,7 @@ namespace GooglePlayGames
             this.id = id;
         }
 
-        public string id { get; set; }
+        public string id { get; private set; }
         public string title
         {
             get { return id; }
@@ -83,11 +83,6 @@ namespace GooglePlayGames
                 instance = null;
                 DebugLogEnabled = false;
             };
-        }
-
-        internal static bool Online
-        {
-            get { return Application.internetReachability != NetworkReachability.NotReachable; }
         }
 
         public static bool DebugLogEnabled { get; set; }
@@ -124,12 +119,7 @@ namespace GooglePlayGames
 
         bool CanReport
         {
-            get { return user.authenticated && Online; }
-        }
-
-        public void Authenticate(ILocalUser player, Action<bool> callback)
-        {
-            player.Authenticate(callback);
+            get { return user.authenticated && Application.Reachable; }
         }
 
         public void SignOut()

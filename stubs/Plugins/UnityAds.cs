@@ -26,11 +26,6 @@ namespace UnityEngine.Advertisements
             Host.OnReset += () => initialized = false;
         }
 
-        static bool Online
-        {
-            get { return Application.internetReachability != NetworkReachability.NotReachable; }
-        }
-
         public static bool isSupported
         {
             get { return true; }
@@ -38,7 +33,7 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId)
         {
-            if (initialized || !Online)
+            if (initialized || !Application.Reachable)
                 return;
             initialized = true;
             Host.Record("unityads init");
@@ -46,7 +41,7 @@ namespace UnityEngine.Advertisements
 
         public static bool IsReady(string placementId)
         {
-            return initialized && Online;
+            return initialized && Application.Reachable;
         }
 
         /// <summary>

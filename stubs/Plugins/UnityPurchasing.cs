@@ -10,9 +10,7 @@ namespace UnityEngine.Purchasing
 {
     public enum ProductType
     {
-        Consumable,
-        NonConsumable,
-        Subscription
+        NonConsumable
     }
 
     public enum PurchaseProcessingResult
@@ -24,14 +22,12 @@ namespace UnityEngine.Purchasing
     public enum PurchaseFailureReason
     {
         PurchasingUnavailable,
-        ProductUnavailable,
         PaymentDeclined
     }
 
     public enum InitializationFailureReason
     {
-        PurchasingUnavailable,
-        NoProductsAvailable
+        PurchasingUnavailable
     }
 
     public interface IStoreListener
@@ -106,24 +102,28 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; private set; }
-        public ProductType type { get; private set; }
 
-        public ProductDefinition(string id, ProductType type)
+        public ProductDefinition(string id)
         {
             this.id = id;
-            this.type = type;
         }
     }
 
+    /// <summary>
+    /// A product of the store; every configured product can be bought.
+    /// </summary>
     public class Product
     {
         public ProductDefinition definition { get; private set; }
-        public bool availableToPurchase { get; private set; }
 
         public Product(ProductDefinition definition)
         {
             this.definition = definition;
-            availableToPurchase = true;
+        }
+
+        public bool availableToPurchase
+        {
+            get { return true; }
         }
     }
 
@@ -167,7 +167,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            products.Add(new ProductDefinition(id, type));
+            products.Add(new ProductDefinition(id));
             return this;
         }
     }
@@ -179,11 +179,6 @@ namespace UnityEngine.Purchasing
         static UnityPurchasing()
         {
             Host.OnReset += () => paid.Clear();
-        }
-
-        internal static bool Online
-        {
-            get { return Application.internetReachability != NetworkReachability.NotReachable; }
         }
 
         /// <summary>
@@ -204,7 +199,7 @@ namespace UnityEngine.Purchasing
         /// </summary>
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (!Online)
+            if (!Application.Reachable)
             {
                 Host.Record("iap init failed");
                 listener.OnInitializeFailed(InitializationFailureReason.PurchasingUnavailable);
@@ -234,14 +229,14 @@ namespace UnityEngine.Purchasing
         public void InitiatePurchase(Product product)
         {
             string id = product.definition.id;
-            if (UnityPurchasing.Online && UnityPurchasing.IsPaid(id))
+            if (Application.Reachable && UnityPurchasing.IsPaid(id))
             {
                 Host.Record("iap purchase ok " + id);
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
                 return;
             }
             Host.Record("iap purchase failed " + id);
-            listener.OnPurchaseFailed(product, UnityPurchasing.Online ? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.PurchasingUnavailable);
+            listener.OnPurchaseFailed(product, Application.Reachable ? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.PurchasingUnavailable);
         }
 
         public T GetExtension<T>() where T : IStoreExtension

@@ -11,7 +11,6 @@ using UnityEngine;
 /// </summary>
 public class AdFinishedEventArgs : EventArgs
 {
-    public bool IsCompletedView { get; set; }
 }
 
 public static class Vungle
@@ -37,18 +36,13 @@ public static class Vungle
         };
     }
 
-    static bool Online
-    {
-        get { return Application.internetReachability != NetworkReachability.NotReachable; }
-    }
-
     /// <summary>
     /// Starts the plug-in; online, the next frame brings onInitializeEvent and then
     /// adPlayableEvent(placement, true) for each given placement.
     /// </summary>
     public static void init(string appId, string[] placements)
     {
-        if (!Online)
+        if (!Application.Reachable)
         {
             Host.Record("vungle init failed");
             return;
@@ -69,15 +63,15 @@ public static class Vungle
     /// </summary>
     public static void loadAd(string placementId)
     {
-        RaisePlayable(placementId, Online);
+        RaisePlayable(placementId, Application.Reachable);
     }
 
     /// <summary>
-    /// Plays the placement's ad to its end: onAdStartedEvent, then onAdFinishedEvent (a completed view).
+    /// Plays the placement's ad to its end: onAdStartedEvent, then onAdFinishedEvent.
     /// </summary>
     public static void playAd(string placementId)
     {
-        if (!Online)
+        if (!Application.Reachable)
         {
             Host.Record("vungle play failed " + placementId);
             return;
@@ -86,7 +80,7 @@ public static class Vungle
         if (onAdStartedEvent != null)
             onAdStartedEvent(placementId);
         if (onAdFinishedEvent != null)
-            onAdFinishedEvent(placementId, new AdFinishedEventArgs { IsCompletedView = true });
+            onAdFinishedEvent(placementId, new AdFinishedEventArgs());
     }
 
     public static void onPause()

@@ -20,7 +20,6 @@ namespace UnityEngine
 
     public enum SendMessageOptions
     {
-        RequireReceiver = 0,
         DontRequireReceiver = 1
     }
 
@@ -41,6 +40,12 @@ namespace UnityEngine
         public static NetworkReachability internetReachability
         {
             get { return Host.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+        }
+
+        /// <summary>Whether the service stand-ins (ads, sign-in, purchases) find the network up.</summary>
+        internal static bool Reachable
+        {
+            get { return internetReachability != NetworkReachability.NotReachable; }
         }
 
         /// <summary>OnApplicationQuit on the active behaviours, then Host.QuitRequested.</summary>

@@ -84,11 +84,6 @@ namespace UnityEngine
         {
             colors[name] = value;
         }
-
-        internal override Object CloneAsset()
-        {
-            return new Material(this);
-        }
     }
 
     public class Renderer : Component
@@ -105,16 +100,6 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        public Material sharedMaterial
-        {
-            get { return m_SharedMaterial; }
-            set
-            {
-                m_SharedMaterial = value;
-                m_OwnMaterial = null;
-            }
-        }
-
         /// <summary>This renderer's own copy of its material, made on first use (a new copy after each assignment).</summary>
         public Material material
         {
@@ -128,7 +113,11 @@ namespace UnityEngine
                 }
                 return m_OwnMaterial;
             }
-            set { sharedMaterial = value; }
+            set
+            {
+                m_SharedMaterial = value;
+                m_OwnMaterial = null;
+            }
         }
     }
 
@@ -136,23 +125,11 @@ namespace UnityEngine
     {
     }
 
+    /// <summary>Nothing is drawn, so playing shows nothing.</summary>
     public class ParticleSystem : Component
     {
-        bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play()
         {
-            m_Playing = true;
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
         }
     }
 

@@ -15,20 +15,10 @@ namespace UnityEngine
         static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
 
         /// <summary>The copy stands at the original's world position and rotation, with no parent.</summary>
-        internal static Object Instantiate(Object original)
+        internal static GameObject Instantiate(GameObject source)
         {
-            if (Object.IsNull(original))
+            if (Object.IsNull(source))
                 throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject;
-            if (source == null && original is Component)
-                source = ((Component)original).gameObject;
-            if (source == null)
-            {
-                Object asset = original.CloneAsset();
-                asset.name = original.name + "(Clone)";
-                return asset;
-            }
-
             Dictionary<Object, Object> map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject copy;
             Engine.cloning++;
@@ -49,7 +39,7 @@ namespace UnityEngine
                 Engine.cloning--;
             }
             Engine.HierarchyChanged(copy);
-            return original is Component ? map[original] : copy;
+            return copy;
         }
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)

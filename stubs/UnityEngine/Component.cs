@@ -26,12 +26,6 @@ namespace UnityEngine
             set { m_GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
-        }
-
         public bool CompareTag(string tag)
         {
             return m_GameObject.CompareTag(tag);

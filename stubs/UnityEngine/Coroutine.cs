@@ -1,17 +1,13 @@
-// Stand-in for UnityEngine's coroutines (Unity engine): Coroutine, YieldInstruction and
-// WaitForSeconds. `yield return null` waits one frame, WaitForSeconds waits scaled time (never ends
-// while Time.timeScale is 0), a yielded Coroutine (or IEnumerator) waits until that one ends.
+// Stand-in for UnityEngine's coroutines (Unity engine): Coroutine and WaitForSeconds.
+// `yield return null` waits one frame, WaitForSeconds waits scaled time (never ends while
+// Time.timeScale is 0), a yielded Coroutine (or IEnumerator) waits until that one ends.
 using System;
 using System.Collections;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
     /// <summary>The end time is taken at each yield, so one instance can be yielded again and again.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
@@ -21,7 +17,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;

@@ -17,7 +17,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         static readonly List<Object> destroyQueue = new List<Object>();
-        static readonly List<KeyValuePair<Object, double>> delayedDestroys = new List<KeyValuePair<Object, double>>();
         static bool sweepNeeded;
 
         internal static bool building;
@@ -253,15 +252,6 @@ namespace UnityEngine
                         Run(behaviour.LateUpdateAction);
                 }
 
-                for (int i = delayedDestroys.Count - 1; i >= 0; i--)
-                {
-                    if (delayedDestroys[i].Value <= Time.timeAsDouble + 1e-6)
-                    {
-                        Object target = delayedDestroys[i].Key;
-                        delayedDestroys.RemoveAt(i);
-                        Destroy(target, 0f);
-                    }
-                }
                 while (destroyQueue.Count > 0)
                 {
                     Object target = destroyQueue[0];
@@ -326,15 +316,10 @@ namespace UnityEngine
 
         // ---- destruction ----
 
-        internal static void Destroy(Object target, float delay)
+        internal static void Destroy(Object target)
         {
             if (ReferenceEquals(target, null) || target.m_Destroyed || target.m_PendingDestroy)
                 return;
-            if (delay > 0f)
-            {
-                delayedDestroys.Add(new KeyValuePair<Object, double>(target, Time.timeAsDouble + delay));
-                return;
-            }
             target.m_PendingDestroy = true;
             if (stepping)
                 destroyQueue.Add(target);
@@ -429,7 +414,6 @@ namespace UnityEngine
             building = false;
             cloning = 0;
             destroyQueue.Clear();
-            delayedDestroys.Clear();
             foreach (GameObject gameObject in objects.ToArray())
             {
                 if (!gameObject.m_Destroyed && gameObject.transform.parent == null)

@@ -37,11 +37,6 @@ namespace UnityEngine
             get { return m_Transform; }
         }
 
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
         public string tag
         {
             get { return m_Tag; }
@@ -144,40 +139,36 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            Send(methodName, null, false, options);
+            Send(methodName, null, false);
         }
 
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
-            Send(methodName, value, true, options);
+            Send(methodName, value, true);
         }
 
         /// <summary>
         /// Calls the method of that name on every MonoBehaviour of this (active) object, enabled or
-        /// not: the most derived one taking the value (or nothing).
+        /// not: the most derived one taking the value (or nothing). A missing receiver is no error
+        /// (the game only sends with DontRequireReceiver).
         /// </summary>
-        void Send(string methodName, object value, bool hasValue, SendMessageOptions options)
+        void Send(string methodName, object value, bool hasValue)
         {
-            bool received = false;
-            if (!m_Destroyed && activeInHierarchy)
+            if (m_Destroyed || !activeInHierarchy)
+                return;
+            foreach (Component component in components.ToArray())
             {
-                foreach (Component component in components.ToArray())
-                {
-                    MonoBehaviour behaviour = component as MonoBehaviour;
-                    if (behaviour == null || behaviour.m_Destroyed)
-                        continue;
-                    MethodInfo method = Pick(Engine.MessageMethods(behaviour.GetType(), methodName), value, hasValue);
-                    if (method == null)
-                        continue;
-                    received = true;
-                    if (method.GetParameters().Length == 1)
-                        Engine.Call(behaviour, method, value);
-                    else
-                        Engine.Call(behaviour, method);
-                }
+                MonoBehaviour behaviour = component as MonoBehaviour;
+                if (behaviour == null || behaviour.m_Destroyed)
+                    continue;
+                MethodInfo method = Pick(Engine.MessageMethods(behaviour.GetType(), methodName), value, hasValue);
+                if (method == null)
+                    continue;
+                if (method.GetParameters().Length == 1)
+                    Engine.Call(behaviour, method, value);
+                else
+                    Engine.Call(behaviour, method);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
         static MethodInfo Pick(MethodInfo[] methods, object value, bool hasValue)

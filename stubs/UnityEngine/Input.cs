@@ -42,7 +42,7 @@ namespace UnityEngine
         static Touch[] current = new Touch[0];
         static Touch[] pending;
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
-        static HashSet<KeyCode> down = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
 
         public static Touch[] touches
         {
@@ -97,7 +97,7 @@ namespace UnityEngine
                 current = pending;
                 pending = null;
             }
-            else
+            else if (current.Length > 0)
             {
                 List<Touch> still = new List<Touch>();
                 foreach (Touch touch in current)
@@ -110,7 +110,8 @@ namespace UnityEngine
                 }
                 current = still.ToArray();
             }
-            down = new HashSet<KeyCode>(pressed);
+            down.Clear();
+            down.UnionWith(pressed);
             pressed.Clear();
         }
 
@@ -119,7 +120,7 @@ namespace UnityEngine
             current = new Touch[0];
             pending = null;
             pressed.Clear();
-            down = new HashSet<KeyCode>();
+            down.Clear();
         }
     }
 }

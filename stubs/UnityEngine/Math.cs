@@ -17,7 +17,6 @@ namespace UnityEngine
         }
 
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
-        public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y); }
     }
 
@@ -273,10 +272,8 @@ namespace UnityEngine
     {
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
-        public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
-        public static float Floor(float f) { return (float)Math.Floor(f); }
         /// <summary>Halves go to the even number, as in Unity.</summary>
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
     }
@@ -293,7 +290,7 @@ namespace UnityEngine
             return generator.Next(min, max);
         }
 
-        /// <summary>Both ends included.</summary>
+        /// <summary>From min up to (practically never reaching) max.</summary>
         public static float Range(float min, float max)
         {
             return min + (float)generator.NextDouble() * (max - min);

@@ -57,23 +57,9 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        /// <summary>A copy of an asset (not of a GameObject tree) for Instantiate.</summary>
-        internal virtual Object CloneAsset()
-        {
-            Object copy = (Object)MemberwiseClone();
-            copy.m_Destroyed = false;
-            copy.m_PendingDestroy = false;
-            return copy;
-        }
-
         public static void Destroy(Object obj)
         {
-            Engine.Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            Engine.Destroy(obj, t);
+            Engine.Destroy(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -81,14 +67,9 @@ namespace UnityEngine
         }
 
         /// <summary>A copy of the object tree (see Cloner), a scene object with Awake/OnEnable at once when active.</summary>
-        public static Object Instantiate(Object original)
+        public static GameObject Instantiate(GameObject original)
         {
             return Cloner.Instantiate(original);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloner.Instantiate(original);
         }
 
         /// <summary>The first component (or GameObject) of that type on an active scene object.</summary>

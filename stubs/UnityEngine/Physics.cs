@@ -37,13 +37,12 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
 
         internal override void GetBounds(out Vector3 min, out Vector3 max)
         {
             Transform transform = this.transform;
-            Vector3 middle = transform.TransformPoint(center);
+            Vector3 middle = transform.position;
             Vector3 half = Vector3.Scale(transform.lossyScale, size * 0.5f);
             Quaternion rotation = transform.rotation;
             Vector3 extent;
@@ -90,7 +89,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public float distance;
 
         public Transform transform
         {
@@ -100,9 +98,9 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-        public const int AllLayers = ~0;
+        const int IgnoreRaycastLayer = 1 << 2;
+        const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+        const int AllLayers = ~0;
 
         static Dictionary<long, KeyValuePair<Collider, Collider>> touching = new Dictionary<long, KeyValuePair<Collider, Collider>>();
 
@@ -127,7 +125,6 @@ namespace UnityEngine
                     best = distance;
                     hit = true;
                     hitInfo.collider = collider;
-                    hitInfo.distance = distance;
                 }
             }
             return hit;
@@ -194,7 +191,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Simulate(float deltaTime)
         {
-            foreach (Rigidbody body in Engine.bodies.ToArray())
+            foreach (Rigidbody body in Engine.bodies)
             {
                 if (!body.m_Destroyed && body.gameObject.activeInHierarchy && body.velocity.sqrMagnitude > 0f)
                     body.transform.position += body.velocity * deltaTime;

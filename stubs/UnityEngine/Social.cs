@@ -22,9 +22,7 @@ namespace UnityEngine.SocialPlatforms
     public interface ISocialPlatform
     {
         ILocalUser localUser { get; }
-        void Authenticate(ILocalUser user, Action<bool> callback);
         void ReportProgress(string achievementID, double progress, Action<bool> callback);
-        void ReportScore(long score, string board, Action<bool> callback);
         void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback);
         void ShowAchievementsUI();
         void ShowLeaderboardUI();
@@ -51,11 +49,6 @@ namespace UnityEngine
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {
             Active.ReportProgress(achievementID, progress, callback);
-        }
-
-        public static void ReportScore(long score, string board, Action<bool> callback)
-        {
-            Active.ReportScore(score, board, callback);
         }
 
         public static void LoadAchievementDescriptions(Action<IAchievementDescription[]> callback)
@@ -87,18 +80,7 @@ namespace UnityEngine
                     callback(false);
             }
 
-            public void Authenticate(ILocalUser user, Action<bool> callback)
-            {
-                Authenticate(callback);
-            }
-
             public void ReportProgress(string achievementID, double progress, Action<bool> callback)
-            {
-                if (callback != null)
-                    callback(false);
-            }
-
-            public void ReportScore(long score, string board, Action<bool> callback)
             {
                 if (callback != null)
                     callback(false);

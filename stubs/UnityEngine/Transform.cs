@@ -77,7 +77,7 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_Parent; }
-            set { SetParent(value, true); }
+            set { SetParent(value); }
         }
 
         public Transform GetChild(int index)
@@ -85,7 +85,7 @@ namespace UnityEngine
             return children[index];
         }
 
-        void SetParent(Transform parent, bool worldPositionStays)
+        void SetParent(Transform parent)
         {
             if (Object.IsNull(parent))
                 parent = null;
@@ -101,12 +101,9 @@ namespace UnityEngine
             Vector3 worldScale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             Attach(parent);
-            if (worldPositionStays)
-            {
-                position = worldPosition;
-                rotation = worldRotation;
-                m_LocalScale = ReferenceEquals(parent, null) ? worldScale : Divide(worldScale, parent.lossyScale);
-            }
+            position = worldPosition;
+            rotation = worldRotation;
+            m_LocalScale = ReferenceEquals(parent, null) ? worldScale : Divide(worldScale, parent.lossyScale);
             if (gameObject.activeInHierarchy != wasActive)
                 Engine.HierarchyChanged(gameObject);
         }
@@ -139,19 +136,10 @@ namespace UnityEngine
             return Divide(Quaternion.Inverse(m_LocalRotation) * (inParent - m_LocalPosition), m_LocalScale);
         }
 
-        public Vector3 TransformDirection(Vector3 direction)
-        {
-            return rotation * direction;
-        }
-
+        /// <summary>Moves along its own axes.</summary>
         public void Translate(Vector3 translation)
         {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
+            position += rotation * translation;
         }
 
         public void Rotate(Vector3 eulers)
