@@ -33,14 +33,10 @@ public static class Program
 
 public static class Commands
 {
-    // tap NAME | drag TILE... | key Escape|R|U | wait SECONDS | net off|on ; "#" starts a comment.
+    // One trimmed, non-empty line: tap NAME | drag TILE... | key Escape|R|U | wait SECONDS | net off|on.
     public static void Run(string line)
     {
-        string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#"))
-        {
-            return;
-        }
+        string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "tap":

@@ -205,9 +205,6 @@ public static class Scene
         ui._PlayPadObject = pad.transform;
         GameObject controller = Obj("Controller", pad.transform, -Tile, -0.56f / Pixel + Tile);
         controll._ControllerUI = controller.transform;
-        controll._ListControllRect = new List<ControllRect>();
-        controll._ListAnimateOrder = new List<GameObject>();
-        controll._ListReadyNum = new List<int>();
         for (int i = 0; i < 64; i++)
         {
             GameObject tile = Obj("Tile" + i, controller.transform, Tile * (i % 8), -Tile * (i / 8));
@@ -248,8 +245,6 @@ public static class Scene
         Btn("NextBtn", buttons.transform, 310f, 0f, skin, "NextPage");
         Btn("PrevBtn", buttons.transform, -310f, 0f, skin, "PrePage");
         store._PageName = Label("PageName", buttons.transform, 0f, 450f);
-        store._ListPage = new List<Transform>();
-        store._skinPageList = new List<SkinPage>();
         // Solar items unlock by accumulated score (prices add up: 300, 600, 1000, ... 5000);
         // the other pages unlock as a whole by accumulated score and sell items for cash.
         Page(store, grid, PLANET_PAGE.SOLAR, true, 0, new[] { 0, 300, 300, 400, 500, 500, 1000, 1000, 1000 });
@@ -423,10 +418,6 @@ public static class Scene
         skinPage._MaxLockScore = lockScore;
         skinPage._lockTexName = name.ToLower() + "_lock_{0}";
         skinPage._unLockTexName = name.ToLower() + "_{0}";
-        skinPage._ShowOrder = new List<int>();
-        skinPage._sprite = new List<UISprite>();
-        skinPage._skinItemList = new List<SkinItem>();
-        skinPage._skinNameList = new List<UILabel>();
         skinPage._LockObject = Obj("Lock", page.transform, 0f, -420f);
         skinPage._lockGauge = Add<UISprite>("LockGauge", skinPage._LockObject.transform);
         skinPage._lockScore = Label("LockScore", skinPage._LockObject.transform);
@@ -500,7 +491,6 @@ public static class Scene
         plane._PlaneObj.AddComponent<MeshRenderer>();
         plane._headTex = new Texture2D(1, 1) { name = "head" };
         plane._normalTex = new Texture2D(1, 1) { name = "normal" };
-        plane._EnemyBlockList = new List<GameObject>();
         plane._SpawnDepth = 200f;           // a new wave appears 200 units before the launcher
         return go;
     }

@@ -24,11 +24,6 @@ public class GameCamera : MonoSingleton<GameCamera>
     {
         InGameManager temp_gameManager = MonoSingleton<InGameManager>.instance;
 
-        if (_Trans == null)
-        {
-            _Trans = transform;
-        }
-
         StopCoroutine("OnShakeCamera");
 
         _Trans.position = temp_gameManager._ListCameraPos[index];

@@ -24,24 +24,11 @@ public class GameDataManager : MonoSingleton<GameDataManager>
     public Dictionary<int, GameTextData> _GameTextData = new Dictionary<int, GameTextData>();
 
     /// <summary>
-    /// The text of that index in the language saved in the user data. Before the texts are
-    /// loaded (or for an unknown index) it gives an empty string.
+    /// The text of that index in the language saved in the user data.
     /// </summary>
     public string GetTextLanguage(int index)
     {
-        GameTextData temp_data;
-        if (!_GameTextData.TryGetValue(index, out temp_data))
-        {
-            return string.Empty;
-        }
-
-        int temp_language = (int)MonoSingleton<UserDataManager>.instance.userInfo._language;
-        if (temp_language < 0 || temp_language >= temp_data._LTexts.Count)
-        {
-            temp_language = (int)LANGUAGE.ENG;
-        }
-
-        return temp_data._LTexts[temp_language];
+        return _GameTextData[index]._LTexts[(int)MonoSingleton<UserDataManager>.instance.userInfo._language];
     }
 
     public bool CheckInternet()

@@ -1,7 +1,5 @@
-/// <summary>
-/// The game's shared enums. Only the members the scripts name are listed; where a value is cast
-/// to int (grid size, list index, clip index) the number is given explicitly.
-/// </summary>
+// The game's shared enums. Only the members the scripts name are listed; where a value is cast
+// to int (grid size, list index, clip index) the number is given explicitly.
 
 /// <summary>
 /// Stage grid. The value is the grid side N, so T3X3 is 3 and the next stage is the value + 1.
@@ -29,7 +27,7 @@ public enum PLANET_PAGE
 }
 
 /// <summary>
-/// Index into GameTextData._LTexts. The third language has no column of its own yet, so
+/// Index into GameTextData._LTexts. The third language has no column of its own, so
 /// TableDataLoder fills its slot from the eng column.
 /// </summary>
 public enum LANGUAGE

@@ -46,9 +46,6 @@ public class GuidePlane : MonoBehaviour
             _Trans = transform;
         }
 
-        // 풀에서 재사용될 때 남은 큐브 정리
-        ClearEnemyList();
-
         Vector3 temp_pos = _Trans.position;
         temp_pos.z = _SpawnDepth;
         _Trans.position = temp_pos;
@@ -81,17 +78,7 @@ public class GuidePlane : MonoBehaviour
 
     void Update()
     {
-        if (!_IsMove)
-        {
-            return;
-        }
-
-        if (_gameManagerInstance == null)
-        {
-            _gameManagerInstance = MonoSingleton<InGameManager>.instance;
-        }
-
-        if (_gameManagerInstance._IsPause)
+        if (!_IsMove || _gameManagerInstance._IsPause)
         {
             return;
         }
@@ -145,11 +132,6 @@ public class GuidePlane : MonoBehaviour
         for (int i = 0; i < temp_cnt; i++)
         {
             GameObject temp_cubeObj = _EnemyBlockList[i];
-            if (temp_cubeObj == null)
-            {
-                continue;
-            }
-
             temp_cubeObj.GetComponent<EnemyCube>().InitEnemyCube();
             MonoSingleton<ObjectPool>.instance.PushToPool(temp_cubeObj.name, temp_cubeObj);
         }
@@ -170,22 +152,13 @@ public class GuidePlane : MonoBehaviour
     }
 
     /// <summary>
-    /// First missile hit on a scheduled cube: the whole wave bursts, its cubes and the plane go
-    /// back to the pool and the next wave in the queue becomes the lock-on target.
+    /// First missile hit on a scheduled cube (Missile skips a wave already _IsDestroyReady): the
+    /// whole wave bursts, its cubes and the plane go back to the pool and the next wave in the
+    /// queue becomes the lock-on target.
     /// </summary>
     public void LockOnAllBlock()
     {
-        if (_IsDestroyReady)
-        {
-            return;
-        }
-
         _IsDestroyReady = true;
-
-        if (_gameManagerInstance == null)
-        {
-            _gameManagerInstance = MonoSingleton<InGameManager>.instance;
-        }
 
         StopMove();
         _PlaneObj.SetActive(false);
@@ -193,10 +166,7 @@ public class GuidePlane : MonoBehaviour
         int temp_cnt = _EnemyBlockList.Count;
         for (int i = 0; i < temp_cnt; i++)
         {
-            if (_EnemyBlockList[i].activeSelf)
-            {
-                _EnemyBlockList[i].GetComponent<EnemyCube>().ShowDestroyEffect();
-            }
+            _EnemyBlockList[i].GetComponent<EnemyCube>().ShowDestroyEffect();
         }
 
         ClearEnemyList();

@@ -15,7 +15,7 @@ public class PooledObject
     [SerializeField]
     private List<GameObject> poolList = new List<GameObject>();
 
-    public void Initialize(Transform parent = null)
+    public void Initialize(Transform parent)
     {
         for (int i = 0; i < poolCount; i++)
         {
@@ -23,7 +23,7 @@ public class PooledObject
         }
     }
 
-    public void PushToPool(GameObject item, Transform parent = null)
+    public void PushToPool(GameObject item, Transform parent)
     {
         item.SetActive(false);
         item.transform.parent = parent;
@@ -34,7 +34,7 @@ public class PooledObject
     /// An empty pool makes a new copy instead of failing. The item is activated before it is
     /// returned; it stays where it was in the hierarchy unless a parent is given.
     /// </summary>
-    public GameObject PopFromPool(Transform parent = null)
+    public GameObject PopFromPool(Transform parent)
     {
         if (poolList.Count == 0)
         {

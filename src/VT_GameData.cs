@@ -35,8 +35,6 @@ public class VT_GameData : MonoSingleton<VT_GameData>
 
     public List<Hashtable> GetGameData(string sql)
     {
-        InitGD();
-
         List<Hashtable> temp_result = new List<Hashtable>();
 
         using (SqliteCommand temp_command = _connection.CreateCommand())

@@ -83,13 +83,14 @@ public abstract class GameTest
         Host.Wait(1f);
     }
 
-    /// <summary>Steps (at most 10 s) until a lock-on wave is up.</summary>
+    /// <summary>Steps (at most 10 s) until a lock-on wave is up; fails if none comes.</summary>
     protected static void WaitForWave()
     {
         for (int i = 0; i < 300 && LockOnCells().Length == 0; i++)
         {
             Host.Step();
         }
+        Assert.NotEmpty(LockOnCells());
     }
 
     /// <summary>Pad tiles (row * 8 + column) of the cubes of the current lock-on wave, sorted; empty if none.</summary>

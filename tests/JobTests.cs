@@ -109,7 +109,7 @@ public class JobTests : GameTest
         ShootLockOn();
         int score = Game._CurScore;
         Assert.True(score > 0);
-        Wait(25f);
+        Wait(15f);
         Assert.False(Game._isGaming);
         Assert.Equal(CurrentPage.MAINMENU, Shown);
         Assert.Contains("broken2.wav", AudioCenter.played);

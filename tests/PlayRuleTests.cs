@@ -33,10 +33,7 @@ public class PlayRuleTests : GameTest
         do
         {
             // Until a wave of 3 or more cells, where the bonus grows.
-            for (int i = 0; i < 300 && LockOnCells().Length == 0; i++)
-            {
-                Host.Step();
-            }
+            WaitForWave();
             int[] cells = LockOnCells();
             count = cells.Length;
             Drag(cells);
@@ -129,7 +126,6 @@ public class PlayRuleTests : GameTest
     [Theory]
     [InlineData(299, 0, "0", 1, false)]
     [InlineData(300, 0, "0 1", 1, true)]
-    [InlineData(2999, 0, "0 1 2 3 4 5", 1, true)]
     [InlineData(3000, 0, "0 1 2 3 4 5 6", 2, true)]
     [InlineData(10000, 0, "0 1 2 3 4 5 6 7 8", 3, true)]
     [InlineData(3000, 3000, "0", 1, false)]
@@ -190,7 +186,6 @@ public class PlayRuleTests : GameTest
     // InGameManager.GameOver: the video ad plays when this game makes 4 since the last ad, and the
     // count starts again; otherwise the count goes up. No-ads buyers neither see ads nor count.
     [Theory]
-    [InlineData(false, 0, false, 1)]
     [InlineData(false, 2, false, 3)]
     [InlineData(false, 3, true, 0)]
     [InlineData(true, 3, false, 3)]

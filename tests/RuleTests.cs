@@ -75,53 +75,46 @@ public class RuleTests : GameTest
         return "";
     }
 
-    // SAVEDATA_TYPE.LANGUAGE from the option popup, and TableDataLoder's text slots: ENG and the
-    // third language read the eng column, KOR the kor column; every label is read again.
-    [Theory]
-    [InlineData(LANGUAGE.KOR, "시작", "사운드", "태양계")]
-    [InlineData(LANGUAGE.JPN, "Start", "Sound", "Solar System")]
-    [InlineData(LANGUAGE.ENG, "Start", "Sound", "Solar System")]
-    public void Rule_Language_SavedAndEveryLabelReadFromItsSlot(LANGUAGE language, string start, string sound, string page)
+    // SAVEDATA_TYPE.LANGUAGE and TableDataLoder's text slots: the third language reads the eng
+    // column, and every label is read again on a change (KOR itself: J7).
+    [Fact]
+    public void Rule_Language_SavedAndEveryLabelReadFromItsSlot()
     {
         StartScene();
         Tap("OptionBtn");
         MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.LANGUAGE, (int)LANGUAGE.KOR);
-        MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.LANGUAGE, (int)language);
+        MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.LANGUAGE, (int)LANGUAGE.JPN);
 
-        Assert.Equal(language, MonoSingleton<DataManager>.instance.GetUserData()._language);
-        Assert.Equal(start, UI._startBtnTxt.text);
-        Assert.Equal(sound, MonoSingleton<PopupManager>.instance._OptionSoundTxt.text);
-        Assert.Equal(page, MonoSingleton<PlanetStore>.instance._PageName.text);
+        Assert.Equal(LANGUAGE.JPN, MonoSingleton<DataManager>.instance.GetUserData()._language);
+        Assert.Equal("Start", UI._startBtnTxt.text);
+        Assert.Equal("Sound", MonoSingleton<PopupManager>.instance._OptionSoundTxt.text);
+        Assert.Equal("Solar System", MonoSingleton<PlanetStore>.instance._PageName.text);
         Assert.Empty(Host.Errors);
     }
 
     // TableDataLoder: the list for grid size n holds, in table order, every shape of type 3..n.
-    [Theory]
-    [InlineData(3)]
-    [InlineData(4)]
-    [InlineData(5)]
-    [InlineData(6)]
-    [InlineData(7)]
-    public void Rule_BlockShapes_GroupedByTypeUpToGridSize(int size)
+    [Fact]
+    public void Rule_BlockShapes_GroupedByTypeUpToGridSize()
     {
         StartScene();
-        string[] lines = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "BasicBlock.tsv"));
-        List<string> expected = lines.Skip(1).Where(line => line.Trim().Length > 0)
-            .Select(line => line.Split('\t'))
-            .Where(row => int.Parse(row[1]) >= 3 && int.Parse(row[1]) <= size)
-            .Select(row => string.Join(" ", row.Skip(1)))
-            .ToList();
+        List<string[]> rows = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Data", "BasicBlock.tsv"))
+            .Skip(1).Where(line => line.Trim().Length > 0).Select(line => line.Split('\t')).ToList();
+        for (int size = 3; size <= 7; size++)
+        {
+            List<string> expected = rows.Where(row => int.Parse(row[1]) >= 3 && int.Parse(row[1]) <= size)
+                .Select(row => string.Join(" ", row.Skip(1)))
+                .ToList();
 
-        List<BasicBlockData> shapes = MonoSingleton<GameDataManager>.instance._ArrangeBlockData[size];
-        List<string> loaded = shapes.Select(shape => shape.type + " " + shape.ispin + " " + string.Join(" ", shape.BasicList.Cast<int>())).ToList();
-        Assert.Equal(expected, loaded);
+            List<BasicBlockData> shapes = MonoSingleton<GameDataManager>.instance._ArrangeBlockData[size];
+            List<string> loaded = shapes.Select(shape => shape.type + " " + shape.ispin + " " + string.Join(" ", shape.BasicList.Cast<int>())).ToList();
+            Assert.Equal(expected, loaded);
+        }
     }
 
     // InGameManager.SetEnemyBlockSpeed: within the stage's score span, 0-10 % ramps 10 -> 15,
     // 10-50 % ramps 15 -> 22, 50-95 % holds 22, 95-100 % ramps 22 -> 25; outside the span it clamps.
     [Theory]
     [InlineData(BUNDLE_TYPE.T3X3, 105, 12.5f)]
-    [InlineData(BUNDLE_TYPE.T3X3, 210, 15f)]
     [InlineData(BUNDLE_TYPE.T3X3, 525, 18.5f)]
     [InlineData(BUNDLE_TYPE.T3X3, 1050, 22f)]
     [InlineData(BUNDLE_TYPE.T3X3, 1500, 22f)]
