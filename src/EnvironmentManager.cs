@@ -126,14 +126,14 @@ public class EnvironmentManager : MonoSingleton<EnvironmentManager>
                 {
                     // The show-order position restarts at 0 whenever the store page selection has
                     // changed since the last pick.
+                    temp_selectPageindex = (int)MonoSingleton<PlanetStore>.instance._SelectPage;
+
                     if (temp_preselectPageindex != -1 && temp_preselectPageindex != temp_selectPageindex)
                     {
                         temp_index = 0;
                     }
 
                     temp_preselectPageindex = temp_selectPageindex;
-
-                    temp_selectPageindex = (int)MonoSingleton<PlanetStore>.instance._SelectPage;
 
                     if (MonoSingleton<PlanetStore>.instance._skinPageList[temp_selectPageindex]._ShowOrder.Count == 0)
                     {

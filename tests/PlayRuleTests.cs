@@ -150,6 +150,28 @@ public class PlayRuleTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    // EnvironmentManager.CreaterPlanetObject: the show-order position restarts at 0 when the selected
+    // page changes, so a page with one planet gets it even after several solar planets were picked.
+    [Fact]
+    public void Rule_Scenery_NewSelectedPageStartsItsShowOrderAgain()
+    {
+        StartScene();
+        MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.ACC_SCORE, 3100);
+        MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.COIN, 10);
+        UI.CheckSkinStoreNewUI();
+        Wait(1f);
+        StartScene(freshSave: false);           // 7 solar planets in the show order from the start
+        Assert.True(GameObject.Find("SOLAR_Planet1") != null);
+        Tap("SkinBtn");
+        Tap("NextBtn");
+        Tap("FOOD_Item1");
+        Tap("FOOD_Buy1");
+        Tap("FOOD_Select");
+        Wait(5f);
+        Assert.True(GameObject.Find("FOOD_Planet1") != null);
+        Assert.Empty(Host.Errors);
+    }
+
     // InGameManager.GameOver: a game that ties or beats the best reports only the highest score
     // achievement (500: 00, 1500: 01, 3000: 02) not recorded yet; the Play Games callback records it,
     // so the same score next game reports the next lower one, and a recorded one never again.
