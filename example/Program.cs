@@ -9,12 +9,15 @@ using UnityEngine;
 
 public static class Program
 {
-    public static void Main()
+    // "offline" as an argument starts the phone with the network off.
+    public static void Main(string[] args)
     {
         CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Host.Online = !args.Contains("offline");
         Scene.Build();
-        Host.Wait(3f);
+        // The menu has sprung in by then, and a start-up notice (shown for 2 s) is still up.
+        Host.Wait(1.75f);
         Console.Write(Commands.Report());
         string line;
         while (!Host.QuitRequested && (line = Console.ReadLine()) != null)
@@ -64,7 +67,8 @@ public static class Commands
 
     // Presses and releases the active object of that name, then lets the screen settle (the
     // buttons ignore a new press for half a second). A finger reaches only what is on the screen:
-    // not an object moved off it or under a faded-out panel.
+    // not an object moved off it or under a faded-out panel; and NGUI presses only an object whose
+    // collider is enabled.
     public static void Tap(string name)
     {
         GameObject button = GameObject.Find(name);
@@ -81,9 +85,11 @@ public static class Commands
             UIPanel panel = parent.GetComponent<UIPanel>();
             shown = panel == null || panel.alpha > 0f;
         }
-        if (!shown)
+        BoxCollider collider = button.GetComponent<BoxCollider>();
+        string refused = !shown ? " is not on the screen" : collider == null || !collider.enabled ? " can't be pressed" : null;
+        if (refused != null)
         {
-            Console.WriteLine(name + " is not on the screen");
+            Console.WriteLine(name + refused);
             Host.Wait(0.6f);
             return;
         }
@@ -191,6 +197,34 @@ public static class Commands
         {
             text.AppendFormat("options sound {0}, language {1}\n", user._IsSound ? "on" : "off", user._language);
         }
+        // What the speakers give: the playing BGM sources, then the effects played since the last
+        // report (through a source other than the BGM ones, the sound pool, or at a point).
+        SoundManager sound = MonoSingleton<SoundManager>.instance;
+        List<string> records = Host.TakeRecords();
+        List<string> effects = new List<string>();
+        foreach (AudioSource source in (AudioSource[])UnityEngine.Object.FindObjectsOfType(typeof(AudioSource)))
+        {
+            if (source != sound._bs1.bgmSource && source != sound._bs2.bgmSource)
+            {
+                effects.AddRange(source.played);
+            }
+            source.played.Clear();
+        }
+        effects.AddRange(AudioCenter.played);
+        AudioCenter.played.Clear();
+        effects.AddRange(records.Where(record => record.StartsWith("sound ")).Select(record => record.Substring(6)));
+        if (!user._IsSound)
+        {
+            text.Append("sound off\n");
+        }
+        else
+        {
+            IEnumerable<AudioSource> bgm = new[] { sound._bs1.bgmSource, sound._bs2.bgmSource }.Where(source => source.isPlaying);
+            text.Append("sound ").Append(string.Join(", ", bgm.Select(source => source.clip.name + " " + source.volume.ToString("0.##"))));
+            text.Append(effects.Count > 0 ? "; effects " + string.Join(" ", effects) : "").Append('\n');
+        }
+        string planets = string.Join(" ", ((DecoPlanet[])UnityEngine.Object.FindObjectsOfType(typeof(DecoPlanet))).Select(planet => planet.name));
+        text.AppendFormat("scenery {0} comets, planets {1}, {2} deco bullets\n", UnityEngine.Object.FindObjectsOfType(typeof(EnvironmentComet)).Length, planets.Length > 0 ? planets : "none", UnityEngine.Object.FindObjectsOfType(typeof(Bullet_Deco)).Length);
         if (ui._NoticePopupObj.activeSelf)
         {
             text.Append("notice ").Append(ui._ToastLogTxt.text).Append('\n');
@@ -199,7 +233,7 @@ public static class Commands
         {
             text.Append("  ! ").Append(Host.Errors[errorsShown]).Append('\n');
         }
-        foreach (string record in Host.TakeRecords())
+        foreach (string record in records.Where(record => !record.StartsWith("sound ")))
         {
             text.Append("  > ").Append(record).Append('\n');
         }
