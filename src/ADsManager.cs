@@ -127,11 +127,12 @@ public class ADsManager : MonoSingleton<ADsManager>
         Vungle.onAdStartedEvent += (placementID) =>
         {
         };
-        // Every finished Vungle ad pays 20 coins and slides out the reward button, whatever args
-        // holds.
+        // A Vungle ad watched to its end pays 20 coins; every finished ad slides out the reward
+        // button.
         Vungle.onAdFinishedEvent += (placementID, args) =>
         {
-            MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.COIN, 20);
+            if (args.IsCompletedView)
+                MonoSingleton<UserDataManager>.instance.SaveUserData(SAVEDATA_TYPE.COIN, 20);
             MonoSingleton<UIManager>.instance._RewardADsBtn.StartOutSpringPanel();
         };
         Vungle.adPlayableEvent += (placementID, adPlayable) =>
@@ -252,8 +253,10 @@ public class ADsManager : MonoSingleton<ADsManager>
     /// 전면 광고
     public void RequestInterstitialAd()
     {
-        // Builds a fresh interstitial on every call. ShowInterstitialAd needs this to have run at
-        // least once, or interstitialAd is null.
+        // Builds a fresh interstitial on every call, destroying the previous one. ShowInterstitialAd
+        // needs this to have run at least once, or interstitialAd is null.
+        if (interstitialAd != null)
+            interstitialAd.Destroy();
         interstitialAd = new InterstitialAd(AdUnitID_Interstitial);
 
         interstitialAd.OnAdLoaded += InterstitialHandleOnAdLoaded;

@@ -26,9 +26,9 @@ public class AndroidEscape : MonoSingleton<AndroidEscape>
 
     void Update()
     {
-        // GetKey stays true every frame the key is held. The _IsClick latch, released 0.2 s later,
-        // allows at most one back action per 0.2 s.
-        if(Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so holding it acts once. The
+        // _IsClick latch, released 0.2 s later, allows at most one back action per 0.2 s.
+        if(Input.GetKeyDown(KeyCode.Escape))
         {
             if(_IsClick == false)
             {

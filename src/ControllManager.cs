@@ -889,7 +889,7 @@ public class ControllManager : MonoSingleton<ControllManager>
         (int)Mathf.Lerp(_ListControllAlignment[a][b].width, temp_List[a][b]._size, temp_dTime);
 
                         _ListControllAlignment[a][b].height =
-                            (int)Mathf.Lerp(_ListControllAlignment[a][b].width, temp_List[a][b]._size, temp_dTime);
+                            (int)Mathf.Lerp(_ListControllAlignment[a][b].height, temp_List[a][b]._size, temp_dTime);
 
                         if (b != 0)
                         {
@@ -1162,7 +1162,7 @@ public class ControllManager : MonoSingleton<ControllManager>
                 }
 
                 // Checked after each chosen index. The shot fires as soon as all blocks are
-                // claimed, even if more indices follow.
+                // claimed; indices left over after that are not used.
                 isAllReady = true;
                 for (int d = 0; d < temp_objcnt; d++)
                 {
@@ -1197,6 +1197,7 @@ public class ControllManager : MonoSingleton<ControllManager>
                         _ListReadyForLauncherBullet[a].SetActive(true);
                     }
                     temp_addingmissilecnt = 0;
+                    break;
                 }
             }
             // The queued missile list is kept on this path, so ResetReadyForLaunvherBullet can end

@@ -38,7 +38,7 @@ public class ControllRect : MonoBehaviour
 
         set
         {
-            if (!_IsSelect)
+            if (!_IsSelect || !value)
             {
                 SetRectState(value);
             }
@@ -145,11 +145,14 @@ public class ControllRect : MonoBehaviour
 
     public void ResetPosition()
     {
-        // Does nothing if no tween exists, for example after it has already finished and been
+        // The tween is only rewound if it still exists; after it has finished it has been
         // destroyed.
-        if (_Trans != null && _TweenPosition != null)
+        if (_Trans != null)
         {
             _Trans.localPosition = _OriginPos;
+        }
+        if (_TweenPosition != null)
+        {
             _TweenPosition.ResetToBeginning();
             _TweenPosition.enabled = false;
         }

@@ -85,7 +85,7 @@ public class DecoPlanet : MonoBehaviour
             _ts.ResetToBeginning();
         }
 
-        TweenPosition tempTween = GetComponent<TweenPosition>();
+        TweenPosition tempTween = _childTrans.GetComponent<TweenPosition>();
         if (tempTween == null)
         {
             tempTween = _childTrans.gameObject.AddComponent<TweenPosition>();
@@ -128,7 +128,7 @@ public class DecoPlanet : MonoBehaviour
 
 
         _ts.enabled = true;
-        TweenPosition temp_tp = this.GetComponent<TweenPosition>();
+        TweenPosition temp_tp = _childTrans.GetComponent<TweenPosition>();
         if (temp_tp == null)
         {
             temp_tp = _childTrans.gameObject.AddComponent<TweenPosition>();

@@ -115,14 +115,15 @@ public class EnemyCube : MonoBehaviour
     {
         if (val)
         {
-            // Assigning the whole material replaces the cached copy, so a later SetColor may still
-            // tint the old instance cached in _material.
+            // Assigning the whole material replaces the cached copy, so the cache is read again
+            // for later SetColor calls.
             GetComponent<MeshRenderer>().material = _DestroyedMaterial;
         }
         else
         {
             GetComponent<MeshRenderer>().material = _OriMaterial;
         }
+        _material = GetComponent<MeshRenderer>().material;
     }
 
     public void ChangeTexture(Texture tex)

@@ -96,7 +96,7 @@ public class EnemySpawner : MonoBehaviour
         // The bundle type is read on every pass, but it is the same value throughout one call.
         for (int i = 0; i < 50; i++)
         {
-            temp_InitList.Clear();
+            temp_InitList = new List<int>();
             temp_BundleType = (int)_gameManagerInstance._CurBundleType;
             temp_ArrangeBlockDataArray = null;
             temp_ArrangeBlockDataArray = MonoSingleton<GameDataManager>.instance._ArrangeBlockData[temp_BundleType];
@@ -299,11 +299,9 @@ public class EnemySpawner : MonoBehaviour
                                 temp_next_blockIndex = temp_sticker_cnt - 8;
                             }
 
-                            // A direction counts as tried even if it fails; once all four are
-                            // marked the growth stops, so a seed hemmed in on every side cannot
-                            // loop forever.
-                            temp_direction_tf[temp_direction_index] = true;
-
+                            // A direction counts as tried even if it fails; once all four have
+                            // been tried the growth stops, so a seed hemmed in on every side
+                            // cannot loop forever.
                             temp_direction_tf_check = true;
 
                             temp_direction_tf_check_cnt = temp_direction_tf.Count;
@@ -320,6 +318,8 @@ public class EnemySpawner : MonoBehaviour
                             {
                                 break;
                             }
+
+                            temp_direction_tf[temp_direction_index] = true;
 
                             // Plus or minus 1 can wrap to the next row's column 0 or column 7;
                             // column 7 and above is rejected by the column check, but a wrap into

@@ -79,8 +79,8 @@ public class EnvironmentManager : MonoSingleton<EnvironmentManager>
         {
             if (_CurrentCometCnt < _MaxCometCnt)
             {
-                // Int Random.Range excludes the top, so the last skin in the list is never picked.
-                string temp_skinName = cometSkinNameList[Random.Range(0, cometSkinNameList.Count - 1)];
+                // Int Random.Range excludes the top, so every skin in the list can be picked.
+                string temp_skinName = cometSkinNameList[Random.Range(0, cometSkinNameList.Count)];
 
                 GameObject CometObj = MonoSingleton<ObjectPool>.instance.PopFromPool(temp_skinName);
 

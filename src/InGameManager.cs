@@ -514,7 +514,7 @@ public class InGameManager : MonoSingleton<InGameManager>
         // past T7X7.
         _CurBundleType = _CurBundleType + 1;
         // Only one bundle achievement is checked per transition, the highest one not yet recorded.
-        if(!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.BUNDLE_7X7] && _CurBundleType >= BUNDLE_TYPE.T6X6)
+        if(!MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[(int)IMPACHIVEMENT.BUNDLE_7X7] && _CurBundleType >= BUNDLE_TYPE.T7X7)
         {
             MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_05");
         }

@@ -80,15 +80,18 @@ public class Missile : MonoBehaviour {
         
         // GetTimer adds this frame's delta each call, so it must run exactly once per frame; a
         // second call would count time twice. After 5 seconds without a hit the missile is pooled
-        // here, yet the code below still moves it this frame.
+        // here, with its trails off, and moves no more.
         if(GetTimer() > lifeTime)
         {
             speed = 0.0f;
             SetTimer();
+            _Trail_EffectA.SetActive(false);
+            _Trail_EffectB.SetActive(false);
             gameObject.SetActive(false);
             _Trans.localPosition = Vector3.zero;
             _Trans.localRotation = Quaternion.identity;
             MonoSingleton<ObjectPool>.instance.PushToPool(gameObject.name, gameObject);
+            return;
         }
 
         /// 바보 미사일 여부에 따른 구분 작업

@@ -256,13 +256,13 @@ public class SkinPage : MonoBehaviour
 			}
 
 			// Flags 10 and 11 gate the food and hero achievements, each granted once every item on
-			// the page has _IsGain set.
+			// the page is owned in the saved data.
 			if(MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[10] == false)
 			{
 				bool tempAchiveble = true;
 				for(int i = 0; i < _skinItemList.Count; i++)
 				{
-					if(_skinItemList[i].GetComponent<SkinItem>()._IsGain == false)
+					if(MonoSingleton<UserDataManager>.instance.userInfo.skinPageData[pageNum].productData[i].isGain == false)
 					{
 						tempAchiveble = false;
 					}
@@ -279,7 +279,7 @@ public class SkinPage : MonoBehaviour
 				bool tempAchiveble = true;
 				for(int i = 0; i < _skinItemList.Count; i++)
 				{
-					if(_skinItemList[i].GetComponent<SkinItem>()._IsGain == false)
+					if(MonoSingleton<UserDataManager>.instance.userInfo.skinPageData[pageNum].productData[i].isGain == false)
 					{
 						tempAchiveble = false;
 					}

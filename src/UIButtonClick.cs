@@ -11,7 +11,7 @@ public class UIButtonClick : MonoBehaviour
     #region Enum
     /// <summary>
     /// CLICK and REALSE fire on release, PRESS fires on press down. With _isDelay and scale
-    /// animation on, REALSE and PRESS fire after the release animation ends instead.
+    /// animation on, each kind fires after the release animation ends instead.
     /// </summary>
     public enum CLICK_KIND { CLICK, REALSE, PRESS };
     #endregion
@@ -122,19 +122,19 @@ public class UIButtonClick : MonoBehaviour
         while (fs < 1f)
         {
             fs += Time.unscaledDeltaTime * _speed;
-            _transform.localScale = NGUIMath.SpringLerp(_startScale, _upScale, 8f, fs);
+            _transform.localScale = NGUIMath.SpringLerp(_startScale, _originalScale, 8f, fs);
             yield return null;
         }
-        _transform.localScale = _upScale;
+        _transform.localScale = _originalScale;
 
         _scaleAni = null;
 
-        // CLICK is not handled here, so a CLICK button with _isDelay set sends through OnPress
-        // only when _isScaleAni is off.
+        // With _isDelay set, OnPress leaves the send of every kind to here.
         if (_isDelay)
         {
             switch (_kind)
             {
+                case CLICK_KIND.CLICK:
                 case CLICK_KIND.REALSE:
                 case CLICK_KIND.PRESS:
                     {
@@ -160,8 +160,8 @@ public class UIButtonClick : MonoBehaviour
     {
         if (value)
         { // 백그라운드 에서 포그라운드로 올때 버튼 커진걸 수정.
-            if (_transform.localScale != _upScale)
-                _transform.localScale = _upScale;
+            if (_transform.localScale != _originalScale)
+                _transform.localScale = _originalScale;
         }
     }
 

@@ -107,7 +107,7 @@ public class controller : MonoSingleton<controller>
 			target.position = _pos;
 			break;
 		case TouchPhase.Canceled:
-			
+			ResetController();
 			break;
 		}
 	}

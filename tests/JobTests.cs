@@ -176,6 +176,7 @@ public class JobTests : GameTest
         Key(KeyCode.Escape);
         Assert.Equal(CurrentPage.EXIT_POPUP, Shown);
         Assert.Equal("Do you want to quit the game?", GameObject.Find("ExitText").GetComponent<UILabel>().text);
+        GameObject.Find("ExitNo").GetComponent<UIButtonClick>()._isDelay = true;   // sends after its release animation
         Tap("ExitNo");
         Assert.Equal(CurrentPage.MAINMENU, Shown);
         Assert.False(UI._ExitPopup.activeInHierarchy);
@@ -228,6 +229,7 @@ public class JobTests : GameTest
         Assert.NotEmpty(Found<EnvironmentComet>());
         Assert.True(GameObject.Find("SOLAR_Planet1") != null);
         Assert.True(GameObject.Find("SOLAR_Planet2") == null);
+        Assert.Single(Found<TweenPosition>(), tween => tween.transform.parent != null && tween.transform.parent.name == "SOLAR_Planet1");
         Bullet_Deco[] deco = Found<Bullet_Deco>();
         Assert.Equal(2, deco.Length);
         Wait(19f);
@@ -272,6 +274,10 @@ public class JobTests : GameTest
         Assert.Contains("vungle play YOUR_VUNGLE_PLACEMENT_ID", Host.Records);
         Assert.Equal(20, User.cash);
         Assert.Equal(20, Saved.cash);
+        Vungle.ViewerSkips = true;              // a video closed before its end pays nothing
+        UI.ShowRewardedADs();
+        Assert.Equal(2, Host.Records.Count(record => record == "vungle play YOUR_VUNGLE_PLACEMENT_ID"));
+        Assert.Equal(20, User.cash);
     }
 
     [Fact]

@@ -150,6 +150,30 @@ public class PlayRuleTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
+    // SkinPage.GetPlanet: buying the last item the player lacks on the food page records that page's
+    // achievement (10) through the Play Games callback.
+    [Fact]
+    public void Rule_Store_LastItemOfAPageRecordsItsAchievement()
+    {
+        StartScene();
+        UserDataManager users = MonoSingleton<UserDataManager>.instance;
+        users.SaveUserData(SAVEDATA_TYPE.ACC_SCORE, 3000);
+        users.SaveUserData(SAVEDATA_TYPE.COIN, 10);
+        UI.CheckSkinStoreNewUI();
+        Wait(1f);
+        for (int item = 1; item < 9; item++)
+        {
+            users.SaveUserData(SAVEDATA_TYPE.SKIN_ITEM, 1, item);
+        }
+        Tap("SkinBtn");
+        Tap("NextBtn");
+        Tap("FOOD_Item1");
+        Tap("FOOD_Buy1");
+        Assert.True(User.AchievementCheckerList[10]);
+        Assert.Contains("gpgs achievement ACHIEVEMENT_ID_10 100", Host.Records);
+        Assert.Empty(Host.Errors);
+    }
+
     // EnvironmentManager.CreaterPlanetObject: the show-order position restarts at 0 when the selected
     // page changes, so a page with one planet gets it even after several solar planets were picked.
     [Fact]

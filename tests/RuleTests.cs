@@ -133,12 +133,12 @@ public class RuleTests : GameTest
     }
 
     // InGameManager.CheckNextPhase: 2100, 5250, 9660 and 15554 end the 3x3 .. 6x6 stages; the grid
-    // then grows by one and the bundle achievement of the new size is recorded (4x4: slot 3,
-    // 5x5: 4, 6x6 and up: 5). 7x7 is the last stage.
+    // then grows by one and the highest bundle achievement not yet recorded up to the new size is
+    // (4x4: slot 3, 5x5: 4, 7x7: 5; a new player reaching 6x6 gets 5x5's). 7x7 is the last stage.
     [Theory]
     [InlineData(BUNDLE_TYPE.T3X3, 2100, 3)]
     [InlineData(BUNDLE_TYPE.T4X4, 5250, 4)]
-    [InlineData(BUNDLE_TYPE.T5X5, 9660, 5)]
+    [InlineData(BUNDLE_TYPE.T5X5, 9660, 4)]
     [InlineData(BUNDLE_TYPE.T6X6, 15554, 5)]
     [InlineData(BUNDLE_TYPE.T7X7, 0, -1)]
     public void Rule_NextPhase_AtTheStageThreshold(BUNDLE_TYPE stage, int threshold, int achievement)

@@ -95,7 +95,8 @@ namespace GoogleMobileAds.Api
     }
 
     /// <summary>
-    /// A full-screen ad: loaded while online; Show opens and closes it (the viewer closes it at once).
+    /// A full-screen ad: loaded while online; Show opens and closes it (the viewer closes it at once);
+    /// Destroy is recorded.
     /// </summary>
     public class InterstitialAd
     {
@@ -143,6 +144,12 @@ namespace GoogleMobileAds.Api
                 OnAdOpening(this, EventArgs.Empty);
             if (OnAdClosed != null)
                 OnAdClosed(this, EventArgs.Empty);
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Host.Record("admob interstitial destroyed");
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the rewarded video ads plug-in (Vungle). No service is called. Like the real
 // plug-in, answers to init come back later through a "VungleManager" object (on the next frame):
-// online, init reports itself done and each placement playable. playAd plays the ad to its end
-// at once. What it does is recorded with Host.Record ("vungle ...").
+// online, init reports itself done and each placement playable. playAd plays the ad at once, to
+// its end unless a test has set ViewerSkips. What it does is recorded with Host.Record ("vungle ...").
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -11,6 +11,7 @@ using UnityEngine;
 /// </summary>
 public class AdFinishedEventArgs : EventArgs
 {
+    public bool IsCompletedView { get; set; }
 }
 
 public static class Vungle
@@ -19,6 +20,11 @@ public static class Vungle
     public static event Action<string, AdFinishedEventArgs> onAdFinishedEvent;
     public static event Action<string, bool> adPlayableEvent;
     public static event Action onInitializeEvent;
+
+    /// <summary>
+    /// Set by a test: the viewer closes each ad before its end.
+    /// </summary>
+    public static bool ViewerSkips;
 
     static readonly List<Action> pending = new List<Action>();
     static VungleManager manager;
@@ -31,6 +37,7 @@ public static class Vungle
             onAdFinishedEvent = null;
             adPlayableEvent = null;
             onInitializeEvent = null;
+            ViewerSkips = false;
             pending.Clear();
             manager = null;
         };
@@ -67,7 +74,8 @@ public static class Vungle
     }
 
     /// <summary>
-    /// Plays the placement's ad to its end: onAdStartedEvent, then onAdFinishedEvent.
+    /// Plays the placement's ad: onAdStartedEvent, then onAdFinishedEvent (a completed view unless
+    /// ViewerSkips).
     /// </summary>
     public static void playAd(string placementId)
     {
@@ -80,7 +88,7 @@ public static class Vungle
         if (onAdStartedEvent != null)
             onAdStartedEvent(placementId);
         if (onAdFinishedEvent != null)
-            onAdFinishedEvent(placementId, new AdFinishedEventArgs());
+            onAdFinishedEvent(placementId, new AdFinishedEventArgs { IsCompletedView = !ViewerSkips });
     }
 
     public static void onPause()
