@@ -47,7 +47,7 @@ public class ADsManager : MonoSingleton<ADsManager>
 
     /// <summary>
     /// Set as soon as a banner is requested, before the load result is known, so repeated
-    /// SetADsFoeBanner calls don't stack banners. A load failure clears it so a later call retries.
+    /// SetADsForBanner calls don't stack banners. A load failure clears it so a later call retries.
     /// </summary>
     static bool isAdsBannerSet = false;
 
@@ -60,7 +60,7 @@ public class ADsManager : MonoSingleton<ADsManager>
     /// A 3-second wait, reused by every OnHideBanner run so no new wait object is made per call.
     /// </summary>
     private WaitForSeconds Delay_30 = new WaitForSeconds(3f);
-    public void SetADsFoeBanner()
+    public void SetADsForBanner()
     {
         if (isAdsBannerSet == false)
         {
@@ -79,7 +79,7 @@ public class ADsManager : MonoSingleton<ADsManager>
             MobileAds.Initialize(AdAppID);              // 광고 초기화 
 
 
-            SetADsFoeBanner();
+            SetADsForBanner();
         }
 
         if (Advertisement.isSupported)
@@ -209,9 +209,9 @@ public class ADsManager : MonoSingleton<ADsManager>
             banner.Show();
     }
 
-    public void DestoryBanner()
+    public void DestroyBanner()
     {
-        // The reference and isAdsBannerSet are left as they are, so SetADsFoeBanner won't request
+        // The reference and isAdsBannerSet are left as they are, so SetADsForBanner won't request
         // a new banner after this.
         if (banner != null)
             banner.Destroy();
@@ -227,7 +227,7 @@ public class ADsManager : MonoSingleton<ADsManager>
         print("HandleFailedToReceiveAd event received with message: " + args.Message);
 
         isAdsBannerSet = false;             
-        // Failure clears the flag so the next SetADsFoeBanner call requests again.
+        // Failure clears the flag so the next SetADsForBanner call requests again.
         MonoSingleton<UIManager>.instance.CheckInternet();
     }
 

@@ -33,13 +33,13 @@ public class AndroidEscape : MonoSingleton<AndroidEscape>
             if(_IsClick == false)
             {
                 _IsClick = true;
-                OnAvtiveAndroidBackButton();
+                OnActiveAndroidBackButton();
             }
            
         }
     }
 
-    void OnAvtiveAndroidBackButton()
+    void OnActiveAndroidBackButton()
     {
         switch(_CPage)
         {

@@ -13,11 +13,11 @@ public class AudioSourceInfo
     public float Volume;
     public AudioSource bgmSource;
 
-    public AudioSourceInfo(int x, bool y, float z, AudioSource source)
+    public AudioSourceInfo(int id, bool isStop, float volume, AudioSource source)
     {
-        ID = x;
-        IsStop = y;
-        Volume = z;
+        ID = id;
+        IsStop = isStop;
+        Volume = volume;
         bgmSource = source;
     }
 }

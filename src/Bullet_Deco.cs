@@ -17,8 +17,8 @@ public class Bullet_Deco : MonoBehaviour
     Vector3 temp_pos = new Vector3();
 
     Vector3 vec = Vector3.zero;
-    Quaternion q = Quaternion.identity;
-    Quaternion s = Quaternion.identity;
+    Quaternion temp_lookRotation = Quaternion.identity;
+    Quaternion temp_turnRotation = Quaternion.identity;
 
 
     Vector3 temp_dir = new Vector3(0f, 0f, 1f);
@@ -71,10 +71,10 @@ public class Bullet_Deco : MonoBehaviour
             gameObject.SetActive(false);
             MonoSingleton<ObjectPool>.instance.PushToPool(this.gameObject.name, this.gameObject);
         }
-        q = Quaternion.LookRotation(Vector3.forward);
+        temp_lookRotation = Quaternion.LookRotation(Vector3.forward);
         // The turn factor scales with speed. At speed 30 and 60 fps it is about 0.02 per frame.
-        s = Quaternion.Slerp(_Trans.rotation, q, speed * 0.04f * Time.deltaTime);
-        _Trans.rotation = s;
+        temp_turnRotation = Quaternion.Slerp(_Trans.rotation, temp_lookRotation, speed * 0.04f * Time.deltaTime);
+        _Trans.rotation = temp_turnRotation;
 
         _Trans.Translate(temp_dir * speed * Time.deltaTime);
        

@@ -160,20 +160,20 @@ public class ControllManager : MonoSingleton<ControllManager>
         StartCoroutine("StartGameOverAnimation");
     }
 
-    int temp_boolean;
+    int temp_random;
     /// <summary>
     /// Gives a 51% chance, from rolls 0 to 50 out of 0 to 99, to mark one random active tile as a
     /// gem generator. The active cache must not be empty when this runs.
     /// </summary>
     public void SetAcquireGemControllrect()
     {
-        temp_boolean = UnityEngine.Random.Range(0, 100);
+        temp_random = UnityEngine.Random.Range(0, 100);
 
         // The roll field is reused as the tile index below.
-        if (temp_boolean > 50) return;
+        if (temp_random > 50) return;
 
-        temp_boolean = UnityEngine.Random.Range(0, _ListCurActiveControllRectObj.Count);
-        _ListCurActiveControllRectObj[temp_boolean].GetComponent<ControllRect>().IsGemGenerator = true;
+        temp_random = UnityEngine.Random.Range(0, _ListCurActiveControllRectObj.Count);
+        _ListCurActiveControllRectObj[temp_random].GetComponent<ControllRect>().IsGemGenerator = true;
     }
 
     /// <summary>
@@ -310,7 +310,7 @@ public class ControllManager : MonoSingleton<ControllManager>
         }
     }
 
-    public void ResetConrollRect()
+    public void ResetControllRect()
     {
         int temp_boxcnt = _ListAnimateOrder.Count;
         for(int a = 0; a < temp_boxcnt; a++)
@@ -668,18 +668,18 @@ public class ControllManager : MonoSingleton<ControllManager>
     /// </summary>
     public void SetControllerSize(BUNDLE_TYPE bType)
     {
-        int import_i = 0;
-        int import_j = 0;
+        int temp_row = 0;
+        int temp_col = 0;
         int temp_indexnum = (int)bType;
         int temp_rectcnt = _ListControllRect.Count;
         for (int a = 0; a < temp_rectcnt; a++)
         {
             _ListControllRect[a].gameObject.SetActive(true);
 
-            import_i = a / 8;
-            import_j = a % 8;
+            temp_row = a / 8;
+            temp_col = a % 8;
 
-            if (import_i >= temp_indexnum || import_j >= temp_indexnum)
+            if (temp_row >= temp_indexnum || temp_col >= temp_indexnum)
             {
                 _ListControllRect[a].gameObject.SetActive(false);
             }
@@ -692,8 +692,8 @@ public class ControllManager : MonoSingleton<ControllManager>
     /// </summary>
     public void AddController(BUNDLE_TYPE bType)
     {
-        int import_i = 0;
-        int import_j = 0;
+        int temp_row = 0;
+        int temp_col = 0;
         int temp_indexnum = (int)bType;
         int temp_rectcnt = _ListControllRect.Count;
 
@@ -701,10 +701,10 @@ public class ControllManager : MonoSingleton<ControllManager>
         {
             _ListControllRect[a].gameObject.SetActive(true);
 
-            import_i = a / 8;
-            import_j = a % 8;
+            temp_row = a / 8;
+            temp_col = a % 8;
 
-            if (import_i >= temp_indexnum || import_j >= temp_indexnum)
+            if (temp_row >= temp_indexnum || temp_col >= temp_indexnum)
             {
                 _ListControllRect[a].gameObject.SetActive(false);
             }
@@ -1107,9 +1107,9 @@ public class ControllManager : MonoSingleton<ControllManager>
                     if (!temp_EnemyBlock.isDestroyScheduled)
                     {
                         trans = _gameManagerInstance._LancherCubeTransList[_ListReadyNum[b]];
-                        GameObject temp_EnemyBlockObj = MonoSingleton<ObjectPool>.instance.PopFromPool("Bullet_Sphere");
-                        temp_EnemyBlockObj.GetComponent<Missile>().SetEnrollMissile((CUBE_TYPE)_ListReadyNum[b], trans.position);
-                        _ListReadyForLauncherBullet.Add(temp_EnemyBlockObj);
+                        GameObject temp_MissileObj = MonoSingleton<ObjectPool>.instance.PopFromPool("Bullet_Sphere");
+                        temp_MissileObj.GetComponent<Missile>().SetEnrollMissile((CUBE_TYPE)_ListReadyNum[b], trans.position);
+                        _ListReadyForLauncherBullet.Add(temp_MissileObj);
                         temp_addingmissilecnt++;
                         break;
                     }
@@ -1152,9 +1152,9 @@ public class ControllManager : MonoSingleton<ControllManager>
                         {
                             temp_EnemyBlock.isDestroyScheduled = true;
                             Transform temp_LauncherTrans = _gameManagerInstance._LancherCubeTransList[_ListReadyNum[b]];
-                            GameObject temp_EnemyBlockObj = MonoSingleton<ObjectPool>.instance.PopFromPool("Bullet_Sphere");
-                            temp_EnemyBlockObj.GetComponent<Missile>().SetEnrollMissile((CUBE_TYPE)_ListReadyNum[b], temp_LauncherTrans.position);
-                            _ListReadyForLauncherBullet.Add(temp_EnemyBlockObj);
+                            GameObject temp_MissileObj = MonoSingleton<ObjectPool>.instance.PopFromPool("Bullet_Sphere");
+                            temp_MissileObj.GetComponent<Missile>().SetEnrollMissile((CUBE_TYPE)_ListReadyNum[b], temp_LauncherTrans.position);
+                            _ListReadyForLauncherBullet.Add(temp_MissileObj);
                             temp_addingmissilecnt++;
                             break;
                         }
@@ -1200,7 +1200,7 @@ public class ControllManager : MonoSingleton<ControllManager>
                     break;
                 }
             }
-            // The queued missile list is kept on this path, so ResetReadyForLaunvherBullet can end
+            // The queued missile list is kept on this path, so ResetReadyForLauncherBullet can end
             // their trails later.
             _ListReadyNum.Clear();
         }
@@ -1208,7 +1208,7 @@ public class ControllManager : MonoSingleton<ControllManager>
     }
 
     ///미사일들의 trail Object들을 삭제 처리하기 위한 함수입니다.
-    public void ResetReadyForLaunvherBullet()
+    public void ResetReadyForLauncherBullet()
     {
         int temp_cnt = _ListReadyForLauncherBullet.Count;
         for(int a = 0; a < temp_cnt; a++)

@@ -7,7 +7,7 @@ public class ControllRect : MonoBehaviour
 
     public INDEX_NUM _IndexNum;
     
-    private UISprite _UiPrite;
+    private UISprite _UISprite;
 
     private bool _IsSelect = false;
 
@@ -66,7 +66,7 @@ public class ControllRect : MonoBehaviour
     void Start()
     {
         _BoxCollider = GetComponent<BoxCollider>();
-        _UiPrite = GetComponent<UISprite>();
+        _UISprite = GetComponent<UISprite>();
         _Trans = transform;
         _OriginPos = _Trans.localPosition;
         // Child 0 must hold the UISprite used as the press overlay.
@@ -239,9 +239,9 @@ public class ControllRect : MonoBehaviour
                 {
                     _temp_isgem = true;
 
-                    _UiPrite.spriteName = "btn_pad_yell";
-                    _clickSprite.width = _UiPrite.width - 20;
-                    _clickSprite.height = _UiPrite.height - 20;
+                    _UISprite.spriteName = "btn_pad_yell";
+                    _clickSprite.width = _UISprite.width - 20;
+                    _clickSprite.height = _UISprite.height - 20;
                     _clickSprite.spriteName = "btn_pad_patt_yell";
                     _clickSprite.gameObject.SetActive(true);
                     _IsGetGem = true;
@@ -250,9 +250,9 @@ public class ControllRect : MonoBehaviour
                 }
                 else
                 {
-                    _UiPrite.spriteName = "btn_pad_blue";
-                    _clickSprite.width = _UiPrite.width - 20;
-                    _clickSprite.height = _UiPrite.height - 20;
+                    _UISprite.spriteName = "btn_pad_blue";
+                    _clickSprite.width = _UISprite.width - 20;
+                    _clickSprite.height = _UISprite.height - 20;
                     _clickSprite.spriteName = "btn_pad_patt_blue";
                     _clickSprite.gameObject.SetActive(true);
                     MonoSingleton<SoundManager>.instance.PlayEFM(COMMONCLIP.EFF_BUTTON_RIGHT);
@@ -287,9 +287,9 @@ public class ControllRect : MonoBehaviour
             {
                 // A wrong cell wipes the accumulated tempScore to zero, not just the combo.
                 MonoSingleton<InGameManager>.instance.tempScore = 0;
-                _UiPrite.spriteName = "btn_pad_red";
-                _clickSprite.width = _UiPrite.width - 20;
-                _clickSprite.height = _UiPrite.height - 20;
+                _UISprite.spriteName = "btn_pad_red";
+                _clickSprite.width = _UISprite.width - 20;
+                _clickSprite.height = _UISprite.height - 20;
                 _clickSprite.spriteName = "btn_pad_patt_red";
                 _clickSprite.gameObject.SetActive(true);
                 MonoSingleton<SoundManager>.instance.PlayEFM(COMMONCLIP.EFF_BUTTON_WRONG);
@@ -299,10 +299,10 @@ public class ControllRect : MonoBehaviour
         {
             // On deselect the gem colour is not restored; the cell goes back to blue even if
             // IsGemGenerator is still set.
-            if (_UiPrite != null)
+            if (_UISprite != null)
             {
-                _UiPrite.SetColorNoAlpha(Color.white);
-                _UiPrite.spriteName = "btn_pad_blue";
+                _UISprite.SetColorNoAlpha(Color.white);
+                _UISprite.spriteName = "btn_pad_blue";
                 _clickSprite.gameObject.SetActive(false);
             }
         }
@@ -312,12 +312,12 @@ public class ControllRect : MonoBehaviour
     {
         if (val)
         {
-            _UiPrite.spriteName = "btn_pad_yell";
+            _UISprite.spriteName = "btn_pad_yell";
             _clickSprite.spriteName = "btn_pad_patt_yell";
         }
         else
         {
-            _UiPrite.spriteName = "btn_pad_blue";
+            _UISprite.spriteName = "btn_pad_blue";
             _clickSprite.spriteName = "btn_pad_patt_blue";
         }
         

@@ -75,7 +75,7 @@ public class EnemySpawner : MonoBehaviour
         int temp_randomMove_y = 0;
         int temp_shape_blockCount = 0;
 
-        int temp_sticker_cnt = 0;
+        int temp_sticker_index = 0;
         int temp_block_max_cnt = 0;
         int temp_Array_index_X = 0;
         int temp_Array_index_Y = 0;
@@ -193,9 +193,9 @@ public class EnemySpawner : MonoBehaviour
                     {
                         if (tempArrayBlockData.BasicList[k, m] == 1)
                         {
-                            temp_sticker_cnt = (k + temp_randomMove_x) * 8 + (m + temp_randomMove_y);
+                            temp_sticker_index = (k + temp_randomMove_x) * 8 + (m + temp_randomMove_y);
 
-                            temp_InitList.Add(temp_sticker_cnt);
+                            temp_InitList.Add(temp_sticker_index);
 
                             temp_shape_blockCount++;
                         }
@@ -236,24 +236,24 @@ public class EnemySpawner : MonoBehaviour
                     // The largest valid index is (N-1)*9, which is (N-1)*8 + (N-1), the
                     // bottom-right cell. Lower indices whose column is N or more are rejected just
                     // below.
-                    temp_sticker_cnt = UnityEngine.Random.Range(0, (temp_BundleType - 1) * 9 + 1);
+                    temp_sticker_index = UnityEngine.Random.Range(0, (temp_BundleType - 1) * 9 + 1);
 
-                    if (temp_sticker_cnt < 0 || temp_sticker_cnt > ((temp_BundleType - 1) * 9))
+                    if (temp_sticker_index < 0 || temp_sticker_index > ((temp_BundleType - 1) * 9))
                     {
                         continue;
                     }
 
-                    temp_Array_index_X = temp_sticker_cnt / 8;
-                    temp_Array_index_Y = temp_sticker_cnt % 8;
+                    temp_Array_index_X = temp_sticker_index / 8;
+                    temp_Array_index_Y = temp_sticker_index % 8;
 
                     if (temp_Array_index_X >= temp_BundleType || temp_Array_index_Y >= temp_BundleType)
                     {
                         continue;
                     }
 
-                    if (!temp_InitList.Contains(temp_sticker_cnt))
+                    if (!temp_InitList.Contains(temp_sticker_index))
                     {
-                        temp_InitList.Add(temp_sticker_cnt);
+                        temp_InitList.Add(temp_sticker_index);
 
                         temp_shape_blockCount++;
 
@@ -284,19 +284,19 @@ public class EnemySpawner : MonoBehaviour
 
                             if (temp_direction_index == 0)
                             {
-                                temp_next_blockIndex = temp_sticker_cnt + 1;
+                                temp_next_blockIndex = temp_sticker_index + 1;
                             }
                             else if (temp_direction_index == 1)
                             {
-                                temp_next_blockIndex = temp_sticker_cnt - 1;
+                                temp_next_blockIndex = temp_sticker_index - 1;
                             }
                             else if (temp_direction_index == 2)
                             {
-                                temp_next_blockIndex = temp_sticker_cnt + 8;
+                                temp_next_blockIndex = temp_sticker_index + 8;
                             }
                             else if (temp_direction_index == 3)
                             {
-                                temp_next_blockIndex = temp_sticker_cnt - 8;
+                                temp_next_blockIndex = temp_sticker_index - 8;
                             }
 
                             // A direction counts as tried even if it fails; once all four have
@@ -393,14 +393,14 @@ public class EnemySpawner : MonoBehaviour
                 continue;
             }
 
-            GameObject GuidePlane = MonoSingleton<ObjectPool>.instance.PopFromPool("GuidePlane_UI");
+            GameObject temp_guidePlane = MonoSingleton<ObjectPool>.instance.PopFromPool("GuidePlane_UI");
 
-            GuidePlane.GetComponent<GuidePlane>().SetCreateGuidePlane(enemyList, temp_enemyIndex);
-            GuidePlane.GetComponent<GuidePlane>()._IsDestroyReady = false;
+            temp_guidePlane.GetComponent<GuidePlane>().SetCreateGuidePlane(enemyList, temp_enemyIndex);
+            temp_guidePlane.GetComponent<GuidePlane>()._IsDestroyReady = false;
 
-            _gameManagerInstance.enemyQueue.Enqueue(GuidePlane);
+            _gameManagerInstance.enemyQueue.Enqueue(temp_guidePlane);
 
-            _gameManagerInstance.theTailEnemy = GuidePlane;
+            _gameManagerInstance.theTailEnemy = temp_guidePlane;
 
             // The first wave in an empty queue becomes head and lock-on target and starts the
             // dash.
@@ -408,12 +408,12 @@ public class EnemySpawner : MonoBehaviour
             {
                 _gameManagerInstance._isDash = true;
                 _gameManagerInstance.theHeadEnemey = _gameManagerInstance.enemyQueue.Peek();
-                _gameManagerInstance.theLockOnEnemy = GuidePlane;
+                _gameManagerInstance.theLockOnEnemy = temp_guidePlane;
 
                 _gameManagerInstance.theLockOnEnemy.GetComponent<GuidePlane>().ResetGuidePlane();
             }
 
-            GuidePlane.SetActive(true);
+            temp_guidePlane.SetActive(true);
 
             yield return null;
         }

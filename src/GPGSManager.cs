@@ -8,7 +8,7 @@ using GooglePlayGames.BasicApi;
 
 public class GPGSManager : MonoSingleton<GPGSManager>
 {
-    public void Initailize()
+    public void Initialize()
     {
        
         

@@ -15,7 +15,7 @@ public class GameDataManager : MonoSingleton<GameDataManager>
     public List<BasicBlockData> _FourBlockData = new List<BasicBlockData>();
     public List<BasicBlockData> _FiveBlockData = new List<BasicBlockData>();
     public List<BasicBlockData> _SixBlockData = new List<BasicBlockData>();
-    public List<BasicBlockData> _SevenBlcokData = new List<BasicBlockData>();
+    public List<BasicBlockData> _SevenBlockData = new List<BasicBlockData>();
 
     // key: grid side 3~7 (the int value of BUNDLE_TYPE)
     public Dictionary<int, List<BasicBlockData>> _ArrangeBlockData = new Dictionary<int, List<BasicBlockData>>();

@@ -24,9 +24,9 @@ public class Missile : MonoBehaviour {
     Vector2 Dir;
     Vector2 Radius;
 
-    Vector3 vec = Vector3.zero;
-    Quaternion q = Quaternion.identity;
-    Quaternion s = Quaternion.identity;
+    Vector3 temp_toTarget = Vector3.zero;
+    Quaternion temp_lookRotation = Quaternion.identity;
+    Quaternion temp_turnRotation = Quaternion.identity;
 
     /// <summary>
     /// 타겟 위치
@@ -103,12 +103,12 @@ public class Missile : MonoBehaviour {
         }
         else
         {
-            vec = targetPos - _Trans.position;
-            q = Quaternion.LookRotation(vec);
+            temp_toTarget = targetPos - _Trans.position;
+            temp_lookRotation = Quaternion.LookRotation(temp_toTarget);
             // The turn rate scales with speed, so a faster missile turns harder toward its target;
             // at speed 50 the slerp factor is 2 per second of delta.
-            s = Quaternion.Slerp(_Trans.rotation, q, speed * 0.04f * Time.deltaTime);
-            _Trans.rotation = s;
+            temp_turnRotation = Quaternion.Slerp(_Trans.rotation, temp_lookRotation, speed * 0.04f * Time.deltaTime);
+            _Trans.rotation = temp_turnRotation;
             // temp_dir is local forward, so the missile flies along its current facing and curves
             // as the rotation catches up, rather than heading straight at the target.
             _Trans.Translate(temp_dir* speed * Time.deltaTime);
@@ -200,7 +200,7 @@ public class Missile : MonoBehaviour {
                 _gameManagerInstance._CurScore = _gameManagerInstance.tempScore;
                 MonoSingleton<SoundManager>.instance.PlayEFM(COMMONCLIP.EFF_BROKEN_BLOCK);
                 Hit.transform.gameObject.GetComponent<EnemyCube>()._CurGuidePlane.GetComponent<GuidePlane>().LockOnAllBlock();
-                MonoSingleton<ControllManager>.instance.ResetReadyForLaunvherBullet(); // 모든 쿨타임 초기화 함수 호출
+                MonoSingleton<ControllManager>.instance.ResetReadyForLauncherBullet(); // 모든 쿨타임 초기화 함수 호출
             }
         }
     }

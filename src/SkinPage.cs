@@ -34,7 +34,7 @@ public class SkinPage : MonoBehaviour
 	
 	public List<UILabel> _skinNameList;
 	
-	public void SetLangaugeUI()
+	public void SetLanguageUI()
 	{
 		// Each page's item names start at its own text id: solar 13, food 22, hero 31, with 9 ids
 		// per page.
@@ -62,7 +62,7 @@ public class SkinPage : MonoBehaviour
 	
 	public void InitPage()
 	{
-		SetLangaugeUI();
+		SetLanguageUI();
 		
 		// Running totals, so the third item's _RealCurrency is the sum of the first three prices.
 		if(_IsSolarPage)
@@ -99,7 +99,7 @@ public class SkinPage : MonoBehaviour
 	
 	public void SetPage()
 	{
-		SetLangaugeUI();
+		SetLanguageUI();
 
 		if(_IsLock)
 		{
@@ -259,16 +259,16 @@ public class SkinPage : MonoBehaviour
 			// the page is owned in the saved data.
 			if(MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[10] == false)
 			{
-				bool tempAchiveble = true;
+				bool tempAchievable = true;
 				for(int i = 0; i < _skinItemList.Count; i++)
 				{
 					if(MonoSingleton<UserDataManager>.instance.userInfo.skinPageData[pageNum].productData[i].isGain == false)
 					{
-						tempAchiveble = false;
+						tempAchievable = false;
 					}
 				}
 
-				if(tempAchiveble == true && _page == PLANET_PAGE.FOOD)
+				if(tempAchievable == true && _page == PLANET_PAGE.FOOD)
 				{
 					MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_10");
 				}
@@ -276,16 +276,16 @@ public class SkinPage : MonoBehaviour
 
 			if(MonoSingleton<UserDataManager>.instance.userInfo.AchievementCheckerList[11] == false)
 			{
-				bool tempAchiveble = true;
+				bool tempAchievable = true;
 				for(int i = 0; i < _skinItemList.Count; i++)
 				{
 					if(MonoSingleton<UserDataManager>.instance.userInfo.skinPageData[pageNum].productData[i].isGain == false)
 					{
-						tempAchiveble = false;
+						tempAchievable = false;
 					}
 				}
 
-				if(tempAchiveble == true && _page == PLANET_PAGE.HERO)
+				if(tempAchievable == true && _page == PLANET_PAGE.HERO)
 				{
 					MonoSingleton<GPGSManager>.instance.UnlockAchievement("ACHIEVEMENT_ID_11");
 				}

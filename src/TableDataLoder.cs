@@ -82,29 +82,29 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
                 _gameDataManagerInstance._FourBlockData.Add(tempData.Value);
                 _gameDataManagerInstance._FiveBlockData.Add(tempData.Value);
                 _gameDataManagerInstance._SixBlockData.Add(tempData.Value);
-                _gameDataManagerInstance._SevenBlcokData.Add(tempData.Value);
+                _gameDataManagerInstance._SevenBlockData.Add(tempData.Value);
             }
             else if (tempData.Value.type == 4)
             {
                 _gameDataManagerInstance._FourBlockData.Add(tempData.Value);
                 _gameDataManagerInstance._FiveBlockData.Add(tempData.Value);
                 _gameDataManagerInstance._SixBlockData.Add(tempData.Value);
-                _gameDataManagerInstance._SevenBlcokData.Add(tempData.Value);
+                _gameDataManagerInstance._SevenBlockData.Add(tempData.Value);
             }
             else if (tempData.Value.type == 5)
             {
                 _gameDataManagerInstance._FiveBlockData.Add(tempData.Value);
                 _gameDataManagerInstance._SixBlockData.Add(tempData.Value);
-                _gameDataManagerInstance._SevenBlcokData.Add(tempData.Value);
+                _gameDataManagerInstance._SevenBlockData.Add(tempData.Value);
             }
             else if(tempData.Value.type == 6)
             {
                 _gameDataManagerInstance._SixBlockData.Add(tempData.Value);
-                _gameDataManagerInstance._SevenBlcokData.Add(tempData.Value);
+                _gameDataManagerInstance._SevenBlockData.Add(tempData.Value);
             }
             else if (tempData.Value.type == 7)
             {
-                _gameDataManagerInstance._SevenBlcokData.Add(tempData.Value);
+                _gameDataManagerInstance._SevenBlockData.Add(tempData.Value);
             }
         }
        // Dictionary.Add throws if these keys already exist, so this method can only run once per
@@ -113,7 +113,7 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
        _gameDataManagerInstance._ArrangeBlockData.Add(4, _gameDataManagerInstance._FourBlockData);
        _gameDataManagerInstance._ArrangeBlockData.Add(5, _gameDataManagerInstance._FiveBlockData);
        _gameDataManagerInstance._ArrangeBlockData.Add(6, _gameDataManagerInstance._SixBlockData);
-       _gameDataManagerInstance._ArrangeBlockData.Add(7, _gameDataManagerInstance._SevenBlcokData);
+       _gameDataManagerInstance._ArrangeBlockData.Add(7, _gameDataManagerInstance._SevenBlockData);
     }
     public void DataLoadToGameText()
     {

@@ -310,9 +310,9 @@ public class UIManager : MonoSingleton<UIManager>
 	private WaitForSeconds delay_001 = new WaitForSeconds(0.01f);
 	IEnumerator GPGSInit()
     {
-        MonoSingleton<GPGSManager>.instance.Initailize();
+        MonoSingleton<GPGSManager>.instance.Initialize();
 
-        // Login is called one 0.1 s tick after Initailize and not in the same frame.
+        // Login is called one 0.1 s tick after Initialize and not in the same frame.
         yield return delay_01;
 
         MonoSingleton<GPGSManager>.instance.GoogleLogin();
@@ -987,7 +987,7 @@ public class UIManager : MonoSingleton<UIManager>
 			_Rank.localPosition = tempPos;
 			tempPos.x = 240;
 			_Achievement.localPosition = tempPos;
-			MonoSingleton<ADsManager>.instance.DestoryBanner();
+			MonoSingleton<ADsManager>.instance.DestroyBanner();
 		}
 		else
 		{
@@ -1067,11 +1067,11 @@ public class UIManager : MonoSingleton<UIManager>
 	{
 		if(Input.GetKeyDown(KeyCode.R))
 		{
-			rtrt();
+			ShowTestNoADsLayout();
 		}
 	}
 
-	public void rtrt()
+	public void ShowTestNoADsLayout()
 	{
 		_NoAdslabel.text = "NoADs";
 		_CameraPosObject.localRotation = Quaternion.identity;
@@ -1100,9 +1100,9 @@ public class UIManager : MonoSingleton<UIManager>
 
 	public void ChangePageName(bool ismain, GameObject obj)
 	{
-		StartCoroutine(ChangepageName(ismain, obj));
+		StartCoroutine(OnChangePageName(ismain, obj));
 	}
-	IEnumerator ChangepageName(bool ismain, GameObject obj)
+	IEnumerator OnChangePageName(bool ismain, GameObject obj)
 	{
 		// Coming from the main menu, the name change waits one second, presumably to let the page
 		// transition play.
