@@ -348,22 +348,22 @@ public class ControllManager : MonoSingleton<ControllManager>
         switch (bType)
         {
             case BUNDLE_TYPE.T4X4:
-                temp_presize = 164; break;
+                temp_presize = ControllerSize.T3X3; break;
             case BUNDLE_TYPE.T5X5:
-                temp_presize = 124; break;
+                temp_presize = ControllerSize.T4X4; break;
             case BUNDLE_TYPE.T6X6:
-                temp_presize = 98; break;
+                temp_presize = ControllerSize.T5X5; break;
             case BUNDLE_TYPE.T7X7:
-                temp_presize = 82; break;
+                temp_presize = ControllerSize.T6X6; break;
         }
 
         switch (bType)
         {
-            case BUNDLE_TYPE.T3X3: temp_size = 164; break;
-            case BUNDLE_TYPE.T4X4: temp_size = 124; break;
-            case BUNDLE_TYPE.T5X5: temp_size = 98; break;
-            case BUNDLE_TYPE.T6X6: temp_size = 82; break;
-            case BUNDLE_TYPE.T7X7: temp_size = 70; break;
+            case BUNDLE_TYPE.T3X3: temp_size = ControllerSize.T3X3; break;
+            case BUNDLE_TYPE.T4X4: temp_size = ControllerSize.T4X4; break;
+            case BUNDLE_TYPE.T5X5: temp_size = ControllerSize.T5X5; break;
+            case BUNDLE_TYPE.T6X6: temp_size = ControllerSize.T6X6; break;
+            case BUNDLE_TYPE.T7X7: temp_size = ControllerSize.T7X7; break;
         }
         temp_boxsize = temp_size * temp_boxper;
 
@@ -371,7 +371,7 @@ public class ControllManager : MonoSingleton<ControllManager>
         // placement. For example, going to 5x5 gives (124 - 98) / 2 = 13, so x -= 13 and y += 13.
         // The shift adds to the current position, so calling this twice for the same stage shifts
         // the panel twice.
-        if((int)bType >= 4)
+        if(bType >= BUNDLE_TYPE.T4X4)
         {
             Vector3 temp_Pos = _ControllerUI.localPosition;
             float temp_differenceCalc = (temp_presize - temp_size) * 0.5f;
@@ -446,22 +446,22 @@ public class ControllManager : MonoSingleton<ControllManager>
         switch (bType)
         {
             case BUNDLE_TYPE.T4X4:
-                temp_presize = 164; break;
+                temp_presize = ControllerSize.T3X3; break;
             case BUNDLE_TYPE.T5X5:
-                temp_presize = 124; break;
+                temp_presize = ControllerSize.T4X4; break;
             case BUNDLE_TYPE.T6X6:
-                temp_presize = 98; break;
+                temp_presize = ControllerSize.T5X5; break;
             case BUNDLE_TYPE.T7X7:
-                temp_presize = 82; break;
+                temp_presize = ControllerSize.T6X6; break;
         }
 
         switch (bType)
         {
-            case BUNDLE_TYPE.T3X3: temp_size = 164; break;
-            case BUNDLE_TYPE.T4X4: temp_size = 124; break;
-            case BUNDLE_TYPE.T5X5: temp_size = 98; break;
-            case BUNDLE_TYPE.T6X6: temp_size = 82; break;
-            case BUNDLE_TYPE.T7X7: temp_size = 70; break;
+            case BUNDLE_TYPE.T3X3: temp_size = ControllerSize.T3X3; break;
+            case BUNDLE_TYPE.T4X4: temp_size = ControllerSize.T4X4; break;
+            case BUNDLE_TYPE.T5X5: temp_size = ControllerSize.T5X5; break;
+            case BUNDLE_TYPE.T6X6: temp_size = ControllerSize.T6X6; break;
+            case BUNDLE_TYPE.T7X7: temp_size = ControllerSize.T7X7; break;
         }
 
         /////////  크기 및 위치 설정
@@ -726,28 +726,28 @@ public class ControllManager : MonoSingleton<ControllManager>
         switch (bType)
         {
             case BUNDLE_TYPE.T4X4:
-                temp_presize = 164f; break;
+                temp_presize = ControllerSize.T3X3; break;
             case BUNDLE_TYPE.T5X5:
-                temp_presize = 124f; break;
+                temp_presize = ControllerSize.T4X4; break;
             case BUNDLE_TYPE.T6X6:
-                temp_presize = 98f; break;
+                temp_presize = ControllerSize.T5X5; break;
             case BUNDLE_TYPE.T7X7:
-                temp_presize = 82f; break;
+                temp_presize = ControllerSize.T6X6; break;
         }
 
         switch (bType)
         {
-            case BUNDLE_TYPE.T3X3: temp_size = 164; break;
-            case BUNDLE_TYPE.T4X4: temp_size = 124; break;
-            case BUNDLE_TYPE.T5X5: temp_size = 98; break;
-            case BUNDLE_TYPE.T6X6: temp_size = 82; break;
-            case BUNDLE_TYPE.T7X7: temp_size = 70; break;
+            case BUNDLE_TYPE.T3X3: temp_size = ControllerSize.T3X3; break;
+            case BUNDLE_TYPE.T4X4: temp_size = ControllerSize.T4X4; break;
+            case BUNDLE_TYPE.T5X5: temp_size = ControllerSize.T5X5; break;
+            case BUNDLE_TYPE.T6X6: temp_size = ControllerSize.T6X6; break;
+            case BUNDLE_TYPE.T7X7: temp_size = ControllerSize.T7X7; break;
         }
         temp_boxsize = temp_size * temp_boxper;
 
         // Same half-difference shift as SetControllerRectSize. It is applied once per stage
         // increase.
-        if (temp_bType >= 4)
+        if (bType >= BUNDLE_TYPE.T4X4)
         {
             Vector3 temp_Pos = _ControllerUI.localPosition;
             float temp_differenceCalc = (temp_presize * 0.5f) - (temp_size * 0.5f);

@@ -207,21 +207,21 @@ public class EnemySpawner : MonoBehaviour
                 switch (_gameManagerInstance._CurBundleType)
                 {
                     case BUNDLE_TYPE.T3X3:
-                        // Random.Range with ints excludes the top, so 3x3 targets 2 to 6 cells in
-                        // total.
-                        temp_block_max_cnt = UnityEngine.Random.Range(2, 7);
+                        // Random.Range with ints excludes the top, so MAX + 1 keeps the inclusive
+                        // maximum; 3x3 targets 2 to 6 cells in total.
+                        temp_block_max_cnt = UnityEngine.Random.Range(AdditionBlockCount.T3X3_MIN, AdditionBlockCount.T3X3_MAX + 1);
                         break;
                     case BUNDLE_TYPE.T4X4:
-                        temp_block_max_cnt = UnityEngine.Random.Range(4, 12);
+                        temp_block_max_cnt = UnityEngine.Random.Range(AdditionBlockCount.T4X4_MIN, AdditionBlockCount.T4X4_MAX + 1);
                         break;
                     case BUNDLE_TYPE.T5X5:
-                        temp_block_max_cnt = UnityEngine.Random.Range(6, 18);
+                        temp_block_max_cnt = UnityEngine.Random.Range(AdditionBlockCount.T5X5_MIN, AdditionBlockCount.T5X5_MAX + 1);
                         break;
                     case BUNDLE_TYPE.T6X6:
-                        temp_block_max_cnt = UnityEngine.Random.Range(8, 26);
+                        temp_block_max_cnt = UnityEngine.Random.Range(AdditionBlockCount.T6X6_MIN, AdditionBlockCount.T6X6_MAX + 1);
                         break;
                     case BUNDLE_TYPE.T7X7:
-                        temp_block_max_cnt = UnityEngine.Random.Range(10, 35);
+                        temp_block_max_cnt = UnityEngine.Random.Range(AdditionBlockCount.T7X7_MIN, AdditionBlockCount.T7X7_MAX + 1);
                         break;
                 }
 

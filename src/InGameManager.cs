@@ -220,8 +220,8 @@ public class InGameManager : MonoSingleton<InGameManager>
                 
                 tempScore = 0;
 
-                // The stage thresholds here must match MaxScore in SetEnemyBlockSpeed; otherwise
-                // the speed curve and the stage change disagree. _IsNextPhasePossible lets
+                // CheckNextPhase and SetEnemyBlockSpeed share the StagePassScore thresholds, so the
+                // speed curve and the stage change agree. _IsNextPhasePossible lets
                 // ChangeGuidePlane also start the transition.
                 if(CheckNextPhase())
                 {
@@ -269,19 +269,19 @@ public class InGameManager : MonoSingleton<InGameManager>
     {
         bool isSatisfyScore = false;
 
-        if(_CurBundleType == BUNDLE_TYPE.T3X3 && CurScore >=2100)
+        if(_CurBundleType == BUNDLE_TYPE.T3X3 && CurScore >= StagePassScore.T3X3)
         {
             isSatisfyScore = true;
         }
-        else if(_CurBundleType == BUNDLE_TYPE.T4X4 && CurScore >= 5250)
+        else if(_CurBundleType == BUNDLE_TYPE.T4X4 && CurScore >= StagePassScore.T4X4)
         {
             isSatisfyScore = true;
         }
-        else if (_CurBundleType == BUNDLE_TYPE.T5X5 && CurScore >= 9660)
+        else if (_CurBundleType == BUNDLE_TYPE.T5X5 && CurScore >= StagePassScore.T5X5)
         {
             isSatisfyScore = true;
         }
-        else if (_CurBundleType == BUNDLE_TYPE.T6X6 && CurScore >= 15554)
+        else if (_CurBundleType == BUNDLE_TYPE.T6X6 && CurScore >= StagePassScore.T6X6)
         {
             isSatisfyScore = true;
         }
@@ -588,38 +588,38 @@ public class InGameManager : MonoSingleton<InGameManager>
 
         if (_CurBundleType == BUNDLE_TYPE.T3X3)
         {
-            MaxScore = 2100;
+            MaxScore = StagePassScore.T3X3;
             MinScore = 0;
-            MaxSpeed = 25.0f;
-            MinSpeed = 5.0f;
+            MaxSpeed = ChangeEnemySpeed.ENDSPEED;
+            MinSpeed = ChangeEnemySpeed.STARTSPEED;
         }
         else if (_CurBundleType == BUNDLE_TYPE.T4X4)
         {
-            MaxScore = 5250;
-            MinScore = 2100;
-            MaxSpeed = 25.0f;
-            MinSpeed = 5.0f;
+            MaxScore = StagePassScore.T4X4;
+            MinScore = StagePassScore.T3X3;
+            MaxSpeed = ChangeEnemySpeed.ENDSPEED;
+            MinSpeed = ChangeEnemySpeed.STARTSPEED;
         }
         else if (_CurBundleType == BUNDLE_TYPE.T5X5)
         {
-            MaxScore = 9660;
-            MinScore = 5250;
-            MaxSpeed = 25.0f;
-            MinSpeed = 5.0f;
+            MaxScore = StagePassScore.T5X5;
+            MinScore = StagePassScore.T4X4;
+            MaxSpeed = ChangeEnemySpeed.ENDSPEED;
+            MinSpeed = ChangeEnemySpeed.STARTSPEED;
         }
         else if (_CurBundleType == BUNDLE_TYPE.T6X6)
         {
-            MaxScore = 15554;
-            MinScore = 9660;
-            MaxSpeed = 25.0f;
-            MinSpeed = 5.0f;
+            MaxScore = StagePassScore.T6X6;
+            MinScore = StagePassScore.T5X5;
+            MaxSpeed = ChangeEnemySpeed.ENDSPEED;
+            MinSpeed = ChangeEnemySpeed.STARTSPEED;
         }
         else if (_CurBundleType == BUNDLE_TYPE.T7X7)
         {
-            MaxScore = 23100;
-            MinScore = 15554;
-            MaxSpeed = 25.0f;
-            MinSpeed = 5.0f;
+            MaxScore = StagePassScore.T7X7;
+            MinScore = StagePassScore.T6X6;
+            MaxSpeed = ChangeEnemySpeed.ENDSPEED;
+            MinSpeed = ChangeEnemySpeed.STARTSPEED;
         }
 
         // Speed ramps in four bands of the current stage's score span. Example in T4X4: the span

@@ -752,7 +752,7 @@ public class UIManager : MonoSingleton<UIManager>
 
                             // A new planet is only spawned in the scene while store page 0 is the
                             // selected page.
-                            if(MonoSingleton<PlanetStore>.instance._SelectPage == 0)
+                            if(MonoSingleton<PlanetStore>.instance._SelectPage == PLANET_PAGE.SOLAR)
                             {
                                 GameObject tempPlanet = MonoSingleton<ObjectPool>.instance.PopFromPool("CreaterPlanet");
                                 Vector3 tempPos = new Vector3(Random.Range(-140f, -256f), Random.Range(0f,-60f), 1000f);
