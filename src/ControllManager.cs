@@ -812,7 +812,7 @@ public class ControllManager : MonoSingleton<ControllManager>
 
         // Puts tiles back at the previous N - 1 layout, so the move coroutine animates from there
         // to the target stored above.
-        SetControllerRectSizeForNextStage((BUNDLE_TYPE)((int)bType - 1));
+        SetControllerRectSizeForNextStage(bType - 1);
 
 
 

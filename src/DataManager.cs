@@ -48,9 +48,7 @@ public class DataManager : MonoSingleton<DataManager>
         BinaryFormatter bFormatter = new BinaryFormatter();
         MemoryStream mStream = new MemoryStream(Convert.FromBase64String(data));
 
-        System.Object deserializedData = bFormatter.Deserialize(mStream);
-
-        return deserializedData;
+        return bFormatter.Deserialize(mStream);
 
     }
 
@@ -59,9 +57,7 @@ public class DataManager : MonoSingleton<DataManager>
         BinaryFormatter bFormatter = new BinaryFormatter();
         MemoryStream mStream = new MemoryStream(data);
 
-        System.Object deserializedData = bFormatter.Deserialize(mStream);
-
-        return deserializedData;
+        return bFormatter.Deserialize(mStream);
     }
 
 
@@ -70,8 +66,7 @@ public class DataManager : MonoSingleton<DataManager>
     {
         if (PlayerPrefs.HasKey(_userDataName))
         {
-            string temp = PlayerPrefs.GetString(_userDataName);
-            userData = (UserInfo)LoadData(temp);
+            userData = (UserInfo)LoadData(PlayerPrefs.GetString(_userDataName));
         }
         else
         {
@@ -82,8 +77,7 @@ public class DataManager : MonoSingleton<DataManager>
     }
     public void SetUserData()    //셋팅
     {
-        var temp = SaveData(MonoSingleton<UserDataManager>.instance.userInfo);
-        PlayerPrefs.SetString(_userDataName, temp);
+        PlayerPrefs.SetString(_userDataName, SaveData(MonoSingleton<UserDataManager>.instance.userInfo));
 
     }
 

@@ -98,7 +98,6 @@ public class EnemySpawner : MonoBehaviour
         {
             temp_InitList = new List<int>();
             temp_BundleType = (int)_gameManagerInstance._CurBundleType;
-            temp_ArrangeBlockDataArray = null;
             temp_ArrangeBlockDataArray = MonoSingleton<GameDataManager>.instance._ArrangeBlockData[temp_BundleType];
 
             while (true)

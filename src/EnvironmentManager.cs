@@ -152,8 +152,7 @@ public class EnvironmentManager : MonoSingleton<EnvironmentManager>
                     _showingPlanetNamList.Add(_planetNamePageList[temp_selectPageindex][MonoSingleton<PlanetStore>.instance._skinPageList[temp_selectPageindex]._ShowOrder[temp_index]]);
                     break;
                 }
-                GameObject PlanetObj = null;
-                PlanetObj = MonoSingleton<ObjectPool>.instance.PopFromPool(_planetNamePageList[temp_selectPageindex][MonoSingleton<PlanetStore>.instance._skinPageList[temp_selectPageindex]._ShowOrder[temp_index]]);
+                GameObject PlanetObj = MonoSingleton<ObjectPool>.instance.PopFromPool(_planetNamePageList[temp_selectPageindex][MonoSingleton<PlanetStore>.instance._skinPageList[temp_selectPageindex]._ShowOrder[temp_index]]);
                 temp_X = Random.Range(110f, 400f);
                 temp_Y = Random.Range(-150f, 20f);
                 temp_Z = Random.Range(1000f, 1400f);

@@ -40,8 +40,7 @@ public class Explosion : MonoBehaviour
             }
         }
 
-        Vector3 explosionPos = _Trans.position;
-        MonoSingleton<InGameManager>.instance.EnemyBlockExplosion(explosionPos);
+        MonoSingleton<InGameManager>.instance.EnemyBlockExplosion(_Trans.position);
     }
 
     void createPiece(int x, int y, int z)

@@ -628,9 +628,8 @@ public class InGameManager : MonoSingleton<InGameManager>
         CulcCurScore = _CurScore - MinScore;
         MaxScore = MaxScore - MinScore;
 
-        // The span is cast to int before scaling, so the band edges are whole score counts scaled
-        // by 0.1, 0.4 or 0.95. A score below MinScore is clamped to 0 percent, and a score past
-        // MaxScore to 100.
+        // The band edges are the span scaled by 0.1, 0.4 or 0.95. A score below MinScore is
+        // clamped to 0 percent, and a score past MaxScore to 100.
         temp_percent = (CulcCurScore) * 100 / (MaxScore);
         if (temp_percent <= 0.0f)
         {
@@ -651,7 +650,7 @@ public class InGameManager : MonoSingleton<InGameManager>
         // 105 is 105/210, so 50 percent of this band and a speed of 12.5.
         if (temp_percent > 0 && temp_percent <= 10 || 0 == temp_percent)
         {
-            CulcMax = (int)MaxScore * 0.1f;                   //초기 값 저장 
+            CulcMax = MaxScore * 0.1f;                   //초기 값 저장 
             CulcMin = 0;
 
             CulcPercent = (CulcCurScore - CulcMin) * 100 / (CulcMax - CulcMin);
@@ -667,8 +666,8 @@ public class InGameManager : MonoSingleton<InGameManager>
         }
         else if (temp_percent <= 50)
         {
-            CulcMax = (int)MaxScore * 0.4f;
-            CulcMin = (int)MaxScore * 0.1f;
+            CulcMax = MaxScore * 0.4f;
+            CulcMin = MaxScore * 0.1f;
             CulcMax = CulcMax - CulcMin;            
             CulcCulcCurScore = CulcCurScore - CulcMin;
             CulcMin = 0;
@@ -694,7 +693,7 @@ public class InGameManager : MonoSingleton<InGameManager>
         else if (temp_percent <= 100)
         {
             CulcMax = MaxScore;
-            CulcMin = (int)MaxScore * 0.95f;
+            CulcMin = MaxScore * 0.95f;
             CulcMax = CulcMax - CulcMin;
             CulcCulcCurScore = CulcCurScore - CulcMin;
             CulcMin = 0;

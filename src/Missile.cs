@@ -253,10 +253,8 @@ public class Missile : MonoBehaviour {
                 createPiece(x, y, 0);
             }
         }
-        explosionPos = _Trans.position;
-        MonoSingleton<InGameManager>.instance.MissileExplosion(explosionPos);
+        MonoSingleton<InGameManager>.instance.MissileExplosion(_Trans.position);
     }
-    Vector3 explosionPos = Vector3.zero;
 
 
     void createPiece(int x, int y, int z)

@@ -44,8 +44,7 @@ public class PlanetCreate : MonoBehaviour {
                 if(!_IsCreate)
                 {
                     GameObject planet = ObjectPool.instance.PopFromPool(_planetName, null);
-                    Vector3 pos = _Trans.localPosition;
-                    planet.transform.position = pos;
+                    planet.transform.position = _Trans.localPosition;
                     planet.transform.localScale = new Vector3(10, 10, 10);
                     planet.GetComponent<DecoPlanet>()._maincamera = InGameManager.instance._mainCamera;
                     planet.GetComponent<DecoPlanet>().SetTransform();

@@ -57,7 +57,7 @@ public class PooledObject
 
     private GameObject CreateItem(Transform parent)
     {
-        GameObject temp_item = (GameObject)Object.Instantiate(prefab);
+        GameObject temp_item = Object.Instantiate(prefab);
         temp_item.name = poolItemName;
         temp_item.SetActive(false);
         temp_item.transform.parent = parent;

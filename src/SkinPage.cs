@@ -110,7 +110,7 @@ public class SkinPage : MonoBehaviour
 			}
 
 			// Gauge is accumulated score over the unlock score; 500 out of 1000 fills half.
-			_lockGauge.fillAmount = (float)MonoSingleton<UserDataManager>.instance.userInfo.accumulateScore / (float)_MaxLockScore;
+			_lockGauge.fillAmount = (float)MonoSingleton<UserDataManager>.instance.userInfo.accumulateScore / _MaxLockScore;
 			_lockScore.text = string.Format("{0} / {1}", MonoSingleton<UserDataManager>.instance.userInfo.accumulateScore.ToString(), _MaxLockScore.ToString());
 
 			for(int i = 0; i < _skinItemList.Count; i++)
@@ -170,7 +170,7 @@ public class SkinPage : MonoBehaviour
 						}
 						
 						int tempValue = MonoSingleton<UserDataManager>.instance.userInfo.accumulateScore - tempCost;
-						_skinItemList[i]._GaugeSprite.fillAmount = (float)tempValue / (float)_skinItemList[i]._Currency;
+						_skinItemList[i]._GaugeSprite.fillAmount = (float)tempValue / _skinItemList[i]._Currency;
 					}
 				}
 				

@@ -26,7 +26,7 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
     {
 
         // 테이블 데이터 불러오기.
-        List<Hashtable> BBResult = MonoSingleton<VT_GameData>.instance.GetGameData(string.Format("select * from BasicBlock"));
+        List<Hashtable> BBResult = MonoSingleton<VT_GameData>.instance.GetGameData("select * from BasicBlock");
         int _iCnt = BBResult.Count;
 
         // Each row has 64 columns, item0 to item63, filling an 8 by 8 grid row by row.
@@ -34,12 +34,7 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
 
         List<int> SPList = new List<int>();
         BasicBlockData _basicData;
-        _basicData = new BasicBlockData();
         // 코드를 짜면서 만든 임시 저장 데이터
-        int _pin = 0;
-        int _index = 0;
-        int _type = 0;
-        string _inputItems = string.Empty;
         int _cuttingXValue = 0;
         int _cuttingZValue = 0;
         for (int i = 0; i < _iCnt; ++i)
@@ -48,16 +43,12 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
             SPList.Clear();
             _basicData = new BasicBlockData();
             _basicData.BasicList = new int[8, 8];
-            _pin = System.Convert.ToInt32(BBResult[i]["pin"]);
-            _index = System.Convert.ToInt32(BBResult[i]["index"]);
-            _type = System.Convert.ToInt32(BBResult[i]["type"]);
-            _basicData.ispin = _pin;
-            _basicData.type = _type;
+            _basicData.ispin = System.Convert.ToInt32(BBResult[i]["pin"]);
+            _basicData.type = System.Convert.ToInt32(BBResult[i]["type"]);
 
             for (int ii = 0; ii < PSsize; ++ii)
             {
-                _inputItems = string.Format("item{0}", ii);
-                SPList.Add(System.Convert.ToInt32(BBResult[i][_inputItems]));
+                SPList.Add(System.Convert.ToInt32(BBResult[i][string.Format("item{0}", ii)]));
             }
 
             for (int j =0; j < SPList.Count; ++j)
@@ -66,7 +57,7 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
                 // [2, 3].
                 _cuttingXValue = j / 8;
                 _cuttingZValue = j % 8;
-                _basicData.BasicList[_cuttingXValue, _cuttingZValue] = SPList[j] as int? ?? 0;
+                _basicData.BasicList[_cuttingXValue, _cuttingZValue] = SPList[j];
             }
             // Keys are row order, not the table's index column. Calling this twice throws on a
             // duplicate key.
@@ -117,13 +108,12 @@ public class TableDataLoder : MonoSingleton<TableDataLoder>
     }
     public void DataLoadToGameText()
     {
-        List<Hashtable> _GameTextResult = MonoSingleton<VT_GameData>.instance.GetGameData(string.Format("select * from GameText"));
+        List<Hashtable> _GameTextResult = MonoSingleton<VT_GameData>.instance.GetGameData("select * from GameText");
         int _iCnt = _GameTextResult.Count;
 
         for (int i = 0; i < _iCnt; ++i)
         {
-            GameTextData _GTData;
-            _GTData = new GameTextData();
+            GameTextData _GTData = new GameTextData();
             int _index = System.Convert.ToInt32(_GameTextResult[i]["index"]);
             List<string> _L_Text = new List<string>();
             // The text list is indexed by language slot; slots 0 and 2 both take the eng column.

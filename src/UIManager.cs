@@ -191,7 +191,7 @@ public class UIManager : MonoSingleton<UIManager>
         // Width divided by height, so a taller screen gives a smaller ratio. A 1125x2436 screen
         // gives about 0.46 and counts as IPHONE_X; 1440x2960 gives about 0.486 and counts as
         // GALAXY_8_9; 1080x1920 gives 0.5625 and counts as NONE.
-        float temp_ratio = (float)Screen.width / (float)Screen.height;
+        float temp_ratio = (float)Screen.width / Screen.height;
         if (temp_ratio <= 0.47f)
         {
             _deviceType = DeviceType.IPHONE_X;

@@ -143,49 +143,21 @@ public class UserDataManager : MonoSingleton<UserDataManager>
                 _userInfo._playCnt = value;
                 break;
             case SAVEDATA_TYPE.SOUND:
-               
-                bool tempsoundset = false;
-                if(value != 0)
-                {
-                    tempsoundset = true;
-                }
-                else
-                {
-                    tempsoundset = false;
-                }
-
-                _userInfo._IsSound = tempsoundset;
+                _userInfo._IsSound = value != 0;
                 break;
 
             case SAVEDATA_TYPE.NEW:
-                bool tempnewset = false;
-
                 if (value != 0)
                 {
-                    tempnewset = true;
                     // The score is stored only when the mark is switched on; switching it off
                     // keeps the previous score.
                     _userInfo.NEWApplyScore = value2;
                 }
-                else
-                {
-                    tempnewset = false;
-                }
-               
-                _userInfo._IsNewMark = tempnewset;
+
+                _userInfo._IsNewMark = value != 0;
                 break;
             case SAVEDATA_TYPE.ADS:
-                bool tempAdsset = false;
-                if (value != 0)
-                {
-                    tempAdsset = true;
-                }
-                else
-                {
-                    tempAdsset = false;
-                }
-               
-                _userInfo._IsNoADs = tempAdsset;
+                _userInfo._IsNoADs = value != 0;
                 UIManager.instance.SetNoADsProduct();
                 break;
             case SAVEDATA_TYPE.SKIN_PAGE:
