@@ -1,4 +1,4 @@
-// One test per job of the assembled game (J1..J16 of GAPS.md), each played through the start's
+// One test per job of the assembled game, each played through the start's
 // scene the way the player does: taps by object name, drags over pad tiles, keys and waits.
 using System.Collections.Generic;
 using System.Linq;
@@ -16,7 +16,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J1_StartUpToMainMenu_SignsInOrRetriesOffline()
+    public void StartUpToMainMenu_SignsInOrRetriesOffline()
     {
         StartScene();
         Assert.Equal(CurrentPage.MAINMENU, Shown);
@@ -40,7 +40,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J2_GameData_ShapesBySizeAndTextsByLanguage()
+    public void GameData_ShapesBySizeAndTextsByLanguage()
     {
         StartScene();
         GameDataManager data = MonoSingleton<GameDataManager>.instance;
@@ -59,7 +59,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J3_AimAndFire_RightTilesBurstTheWaveAndScore()
+    public void AimAndFire_RightTilesBurstTheWaveAndScore()
     {
         StartScene();
         StartGame();
@@ -83,7 +83,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J4_StageProgression_2100PointsGrowTheGridTo4x4()
+    public void StageProgression_2100PointsGrowTheGridTo4x4()
     {
         StartScene();
         StartGame();
@@ -102,7 +102,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J5_GameOver_WaveReachingTheLauncherEndsTheGameAndKeepsTheBest()
+    public void GameOver_WaveReachingTheLauncherEndsTheGameAndKeepsTheBest()
     {
         StartScene();
         StartGame();
@@ -120,7 +120,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J6_PauseResumeAndQuitToMenu()
+    public void PauseResumeAndQuitToMenu()
     {
         StartScene();
         StartGame();
@@ -147,7 +147,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J7_OptionsSoundAndLanguage()
+    public void OptionsSoundAndLanguage()
     {
         StartScene();
         AudioSource bgm = MonoSingleton<SoundManager>.instance._bs1.bgmSource;
@@ -170,7 +170,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J8_ExitPopup_NoClosesYesQuits()
+    public void ExitPopup_NoClosesYesQuits()
     {
         StartScene();
         Key(KeyCode.Escape);
@@ -187,7 +187,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J9_SkinStore_UnlockByScoreBuyWithCashSelectPage()
+    public void SkinStore_UnlockByScoreBuyWithCashSelectPage()
     {
         StartScene();
         User.accumulateScore = 2999;            // a player 1 point short of the food page
@@ -222,7 +222,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J10_Scenery_SpawnsAndReturnsToPools()
+    public void Scenery_SpawnsAndReturnsToPools()
     {
         StartScene();
         Wait(7f);
@@ -241,7 +241,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J11_LeaderboardAndAchievements_NoticeOfflineShownOnceSignedIn()
+    public void LeaderboardAndAchievements_NoticeOfflineShownOnceSignedIn()
     {
         StartScene(online: false);
         Tap("RankBtn");
@@ -258,7 +258,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J12_RewardedVideoPays20Coins()
+    public void RewardedVideoPays20Coins()
     {
         StartScene();
         // After a game the main menu offers the video by chance (21 %): play short games until it does.
@@ -281,7 +281,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J13_NoAdsPurchase_UnpaidByDefault_SavedOncePaid()
+    public void NoAdsPurchase_UnpaidByDefault_SavedOncePaid()
     {
         StartScene();
         Tap("NoADsBtn");
@@ -298,7 +298,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J14_SaveSurvivesARestart()
+    public void SaveSurvivesARestart()
     {
         StartScene();
         StartGame();
@@ -322,7 +322,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J15_Sound_BgmCrossFadeDimUnderBlurAndEffects()
+    public void Sound_BgmCrossFadeDimUnderBlurAndEffects()
     {
         StartScene();
         SoundManager sound = MonoSingleton<SoundManager>.instance;
@@ -356,7 +356,7 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void J16_BroadcastReachesEachActiveObjectOnce()
+    public void BroadcastReachesEachActiveObjectOnce()
     {
         StartScene();
         Listener onButton = GameObject.Find("StartBtn").AddComponent<Listener>();

@@ -76,7 +76,7 @@ public class RuleTests : GameTest
     }
 
     // SAVEDATA_TYPE.LANGUAGE and TableDataLoder's text slots: the third language reads the eng
-    // column, and every label is read again on a change (KOR itself: J7).
+    // column, and every label is read again on a change (KOR itself: JobTests.OptionsSoundAndLanguage).
     [Fact]
     public void Rule_Language_SavedAndEveryLabelReadFromItsSlot()
     {
